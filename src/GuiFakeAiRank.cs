@@ -1,0 +1,25 @@
+using UnityEngine;
+using TALVANIX;
+using Altevel;
+
+public class GuiFakeAiRank : MonoBehaviour
+{
+
+    void Start()
+    {
+        // The integer Range picks rank values 1 to 4; 5 is excluded.
+        Rank testRank = (Rank)Random.Range(1, 5);
+
+        var rank = testRank;
+
+        // Stored as the enum name string.
+        LevelDataTransferer.Push("OpponentRank", rank.ToString());
+
+        Debug.Log("OpponentRank: " + LevelDataTransferer.Peek<string>(rank + "Rank"));
+    }
+
+    void Update()
+    {
+        Debug.Log("OpponentRank: " + LevelDataTransferer.Peek<string>("OpponentRank"));
+    }
+}
