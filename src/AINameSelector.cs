@@ -1,6 +1,7 @@
 using UnityEngine.UI;
 using UnityEngine;
 using TALVANIX;
+using System.Linq;
 
 [RequireComponent(typeof(ToggleGroup))]
 public class AiNameSelector : MonoBehaviour

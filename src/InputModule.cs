@@ -11,7 +11,7 @@ public abstract class InputModule : MonoBehaviour {
 
     public PlayerComponent Player {
         get {
-            return MonoExt.GetComponent<PlayerComponent>(this, ref player);
+            return TALVANIX.Extensions.GetComponent<PlayerComponent>(this, ref player);
         }
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using TALVANIX;
 using UnityEngine;
 
@@ -271,7 +272,7 @@ namespace Altevel
 		private Cell2D GetRandomNearCell(Cell2D cell)
 		{
 			List<Cell2D> cells = GetNearCells(cell);
-			List<Cell2D> availableCells = cells.Where(c => c.IsHitted == false);
+			List<Cell2D> availableCells = cells.Where(c => c.IsHitted == false).ToList();
 			return availableCells[UnityEngine.Random.Range(0, availableCells.Count)];
 		}
 
@@ -313,7 +314,7 @@ namespace Altevel
 					cells.Add(field[x, maxY + 1]);
 				}
 			}
-			List<Cell2D> availableCells = cells.Where(c => c.IsHitted == false);
+			List<Cell2D> availableCells = cells.Where(c => c.IsHitted == false).ToList();
 			return availableCells[UnityEngine.Random.Range(0, availableCells.Count)];
 		}
 

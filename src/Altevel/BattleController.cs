@@ -323,9 +323,9 @@ namespace Altevel
             {
                 return;
             }
-            foreach (var stat in sessionStat.Values)
+            foreach (var session in sessionStat.Values)
             {
-                stat.SessionsPlayed++;
+                session.SessionsPlayed++;
             }
             sessionStat[winner].Victories++;
             sessionStat[winner].ShipsLost += winner.GetDestroyedShips().Count;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using TALVANIX;
 
 namespace Altevel {
     public class CanvasGrid2D : Grid2D {

@@ -83,7 +83,7 @@ namespace Altevel {
             hitTransform.SetParent(ship.transform, false);
             // The hit effect is parented to the ship, so it follows the ship, and its transform is
             // reset before it is positioned.
-            hitTransform.ResetTransforms();
+            hitTransform.gameObject.ResetTransforms();
             hitTransform.position = this.GetWorldSpacePosition();
         }
 
@@ -94,7 +94,7 @@ namespace Altevel {
             miss.Place(this);
             Transform trans = miss.transform;
             trans.SetParent(ParentGrid.transform, false);
-            trans.ResetTransforms();
+            trans.gameObject.ResetTransforms();
 
             trans.position = this.GetWorldSpacePosition();
         }

@@ -64,7 +64,7 @@ namespace Altevel {
                     cell.name = string.Format("Cell_{0:00}_{1:00}", col, row);
                     cell.ParentGrid = this;
                     cell.transform.parent = parentOfCells;
-                    cell.transform.ResetTransforms();
+                    cell.gameObject.ResetTransforms();
                     cell.Allocate(col, row);
 
                     cells[col, row] = cell;

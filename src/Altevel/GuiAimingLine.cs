@@ -13,7 +13,7 @@ namespace Altevel {
 		private PlayerComponent owner;
 
 		public Image AimingImage {
-			get { return MonoExt.GetComponent(this, ref aimingImage); }
+			get { return TALVANIX.Extensions.GetComponent(this, ref aimingImage); }
 		}
 
 		private void Awake() {

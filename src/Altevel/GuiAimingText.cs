@@ -21,7 +21,7 @@ namespace Altevel {
 		private string[] simbols = new string[] { "LetterA", "LetterB", "LetterC", "LetterD", "LetterE", "LetterF", "LetterG", "LetterH", "LetterI", "LetterJ" };
 
 		public Text AimText {
-			get { return MonoExt.GetComponent(this, ref aimText); }
+			get { return TALVANIX.Extensions.GetComponent(this, ref aimText); }
 		}
 
 		protected virtual void Update() {

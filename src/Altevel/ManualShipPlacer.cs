@@ -1,3 +1,4 @@
+using System.Linq;
 using TALVANIX;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TALVANIX;
 using UnityEngine;
 
@@ -216,17 +217,17 @@ namespace Altevel
 
         public List<Ship> GetDestroyedShips()
         {
-            return Ships.Where(i => i.IsDestroyed);
+            return Ships.Where(i => i.IsDestroyed).ToList();
         }
 
         public List<Ship> GetAlivedShips()
         {
-            return Ships.Where(i => i.IsAlive);
+            return Ships.Where(i => i.IsAlive).ToList();
         }
 
         public List<Ship> GetAlivedShips(int decks)
         {
-            return Ships.Where(i => i.IsAlive).Where(i => i.Decks == decks);
+            return Ships.Where(i => i.IsAlive).Where(i => i.Decks == decks).ToList();
         }
 
         public void Shoot(Cell2D cell)

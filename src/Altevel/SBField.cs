@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TALVANIX;
 
 namespace Altevel
@@ -105,7 +106,7 @@ namespace Altevel
                 {
                     var ship = Ship.Instantiate(deckCount);
                     ship.transform.parent = this.transform;
-                    ship.transform.ResetTransforms();
+                    ship.gameObject.ResetTransforms();
                     result.Add(ship);
                 }
             }

@@ -839,6 +839,12 @@ namespace TALVANIX
             return FindComponentsByName< T >(components, name, isStrongNameMatching);
         }
 
+        private static T FindComponentsByName< T >(T[] components, string name, bool isStrongNameMatching)
+            where T : Component
+        {
+            return components.FirstOrDefault(c => isStrongNameMatching ? c.gameObject.name == name : c.gameObject.name.Contains(name));
+        }
+
         public static List< Transform > FindRoots()
         {
             Transform[] allTransform = UnityEngine.Object.FindObjectsOfType< Transform >();

@@ -147,6 +147,12 @@ namespace TALVANIX
         }
     }
 
+    public interface IPair<TKey, TValue>
+    {
+        TKey GetKey();
+        TValue GetValue();
+    }
+
     /// <summary>
     /// One key-value entry that the inspector shows as a single element.
     /// </summary>

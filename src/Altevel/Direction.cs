@@ -1,0 +1,4 @@
+namespace Altevel
+{
+    public enum Direction { Down, Up, Left, Right }
+}

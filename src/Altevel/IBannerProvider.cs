@@ -1,0 +1,8 @@
+namespace Altevel
+{
+    public interface IBannerProvider
+    {
+        void ShowBanner(TypeOfBannerPosition position);
+        void HideBanner();
+    }
+}

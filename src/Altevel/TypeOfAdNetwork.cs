@@ -1,0 +1,4 @@
+namespace Altevel
+{
+    public enum TypeOfAdNetwork { Any, UnityAds, Appodeal, Chartboost }
+}

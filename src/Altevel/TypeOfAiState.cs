@@ -1,0 +1,4 @@
+namespace Altevel
+{
+    public enum TypeOfAiState { SeekShip, ShipHited, ShipRecognized }
+}

@@ -1,0 +1,4 @@
+namespace Altevel
+{
+    public enum TypeOfOwnership { Player1, Player2 }
+}

@@ -1,0 +1,1 @@
+public enum Rank { CabinBoy = 1, Sailor, WarrantOfficer, Admiral }

@@ -1,0 +1,1 @@
+public enum ShipOrientation { Horizontal, Vertical }

@@ -1,0 +1,8 @@
+namespace TALVANIX
+{
+    public interface ICryptoProvider
+    {
+        string Encrypt(string message, string password);
+        string Decrypt(string message, string password);
+    }
+}

@@ -1,0 +1,1 @@
+public enum TypeOfDifficulty { Easy, Normal, Hard, Nightmare, Tutorial }

@@ -1,0 +1,1 @@
+public enum TypeOfGame { Single, Hotseat, Network }
