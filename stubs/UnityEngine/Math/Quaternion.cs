@@ -45,7 +45,7 @@ namespace UnityEngine
             get
             {
                 double qx = x, qy = y, qz = z, qw = w, sx = Math.Max(-1.0, Math.Min(1.0, 2 * (qw * qx - qy * qz))), ey, ez = 0;
-                if (Math.Abs(sx) < 1 - 1e-8)
+                if (Math.Abs(sx) < 1 - 1e-7)
                 {
                     ey = Math.Atan2(2 * (qx * qz + qw * qy), 1 - 2 * (qx * qx + qy * qy));
                     ez = Math.Atan2(2 * (qx * qy + qw * qz), 1 - 2 * (qx * qx + qz * qz));
@@ -56,7 +56,7 @@ namespace UnityEngine
             set { this = Euler(value); }
         }
 
-        static float Wrap(double r) { float a = (float)(r * 180 / Math.PI) % 360f; return a < 0f ? a + 360f : a; }
+        static float Wrap(double r) { float a = ((float)(r * 180 / Math.PI) % 360f + 360f) % 360f; return a; }
     }
 
     [Serializable]
