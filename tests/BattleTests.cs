@@ -1,0 +1,220 @@
+using System.Collections.Generic;
+using System.Linq;
+using Altevel;
+using Example;
+using TALVANIX;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BattleTests : WorldTest
+    {
+        BattleController battle;
+        string result;
+
+        BattleController Load(string scene)
+        {
+            Scenes.Load(scene);
+            battle = BattleController.Instance;
+            battle.GameWon.AddListener(() => result = "GameWon");
+            battle.GameLost.AddListener(() => result = "GameLost");
+            return battle;
+        }
+
+        static List<Cell2D> ShipCells(PlayerComponent player) { return player.Field.Ships.SelectMany(s => s.GetShipCells()).ToList(); }
+        static Cell2D Water(PlayerComponent player) { return player.Field.Cells.Cast<Cell2D>().First(c => c.IsEmpty && !c.IsHitted); }
+        static void Tap(Cell2D cell) { Scenes.Tap(Scenes.CellPoint((SBField)cell.ParentGrid, cell.X, cell.Y)); }
+
+        [Fact]
+        public void SingleBattle_SinkingEveryEnemyShipWinsAndRecordsTheStatistics()
+        {
+            Load(Scenes.Single);
+            Assert.All(battle.Player1.Field.Ships, s => Assert.True(s.ShipImage.enabled));
+            Assert.All(battle.Player2.Field.Ships, s => Assert.False(s.ShipImage.enabled));
+            foreach (var cell in ShipCells(battle.Player2)) Tap(cell);
+
+            Assert.Equal(battle.Player1, battle.ActivePlayer);
+            Assert.All(battle.Player2.Field.Ships, s => Assert.True(s.IsDestroyed && s.ShipImage.enabled));
+            Assert.False(battle.Player1.Input.IsEnabled);
+            Assert.Null(result);
+            Host.Run(1.1f);
+            Assert.Equal("GameWon", result);
+            var stat = EncryptedPrefs.Get<PlayerStat>("PlayerStatSingle", null);
+            Assert.Equal(1, stat.Victories);
+            Assert.Equal(20, stat.Hits);
+            Assert.Equal(10, stat.ShipsDestroyed);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void SingleBattle_AMissPassesTheTurnAndTheComputerShootsUntilItMisses()
+        {
+            Load(Scenes.Single);
+            Tap(Water(battle.Player2));
+            Assert.Equal(battle.Player2, battle.ActivePlayer);
+            for (int i = 0; i < 5000 && battle.ActivePlayer == battle.Player2; i++) Host.Step(0.02f);
+
+            Assert.Equal(battle.Player1, battle.ActivePlayer);
+            var shots = battle.Player1.Field.Cells.Cast<Cell2D>().Where(c => c.IsHitted).ToList();
+            Assert.Contains(shots, c => c.ContainmentObj is Miss);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void Hotseat_BothFleetsHiddenPlayersAlternateAndNoStatisticsAreKept()
+        {
+            Load(Scenes.Hotseat);
+            Assert.All(battle.Players.SelectMany(p => p.Field.Ships), s => Assert.False(s.ShipImage.enabled));
+            Tap(Water(battle.Player2));
+            Assert.Equal(battle.Player2, battle.ActivePlayer);
+            foreach (var cell in ShipCells(battle.Player1)) Tap(cell);
+            Host.Run(1.1f);
+
+            Assert.Equal("GameLost", result);
+            Assert.Null(EncryptedPrefs.Get<PlayerStat>("PlayerStatHotseat", null));
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void Mistakes_ACellShotBeforeIsRefusedAndAPointOffTheFieldHitsNothing()
+        {
+            Load(Scenes.Single);
+            int shots = 0;
+            battle.Player1.ShootingBegin += (p, c) => shots++;
+            var ship = ShipCells(battle.Player2)[0];
+            Tap(ship);
+            Tap(ship);
+            Scenes.Tap(Scenes.CellPoint(battle.Player2.Field, 10, 3));
+            Scenes.Tap(Scenes.CellPoint(battle.Player2.Field, -1, 0));
+
+            Assert.Equal(1, shots);
+            Assert.Equal(battle.Player1, battle.ActivePlayer);
+        }
+
+        [Fact]
+        public void TurnTimer_PassesTheTurnWhenItRunsOutAndAHitRestartsIt()
+        {
+            Load(Scenes.Single);
+            Host.Run(15f);
+            Tap(ShipCells(battle.Player2)[0]);
+            Host.Run(15f);
+            Assert.Equal(battle.Player1, battle.ActivePlayer);
+            Host.Run(5.1f);
+            Assert.Equal(battle.Player2, battle.ActivePlayer);
+        }
+
+        [Fact]
+        public void Pause_StopsTheTimerUntilResumedAndAPauseScreenFreezesTime()
+        {
+            Load(Scenes.Single);
+            battle.SetPause();
+            Host.Run(30f);
+            Assert.Equal(battle.Player1, battle.ActivePlayer);
+            battle.ResetPause();
+            Host.Run(20.1f);
+            Assert.Equal(battle.Player2, battle.ActivePlayer);
+
+            var screen = Scenes.Child(battle.gameObject, "PauseScreen");
+            screen.AddComponent<GuiTimeManager>();
+            Assert.True(battle.IsPaused);
+            screen.SetActive(false);
+            Assert.False(battle.IsPaused);
+        }
+
+        [Fact]
+        public void Surrender_SinksPlayer1sFleetAndTheGameIsLost()
+        {
+            Load(Scenes.Single);
+            var button = new GameObject("Surrender").AddComponent<GuiPlayer1Lose>().GetComponent<Button>();
+            button.OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.Empty(battle.Player1.GetAlivedShips());
+            Host.Run(1.1f);
+            Assert.Equal("GameLost", result);
+        }
+
+        [Fact]
+        public void Hud_ShowsAimTimeShipsLeftAndWhoseTurnItIs()
+        {
+            Load(Scenes.Single);
+            var hud = new GameObject("Hud");
+            hud.SetActive(false);
+            var counter = Scenes.Child(hud, "OneDeckLeft").AddComponent<GuiAliveShipsCounter>();
+            counter.Decks = 1;
+            int changed = 0;
+            counter.CountChanged.AddListener(() => changed++);
+            var aimText = Scenes.Child(hud, "AimText").AddComponent<GuiAimingText>();
+            aimText.gameObject.AddComponent<Text>();
+            Scenes.Child(hud, "Player1Turn").AddComponent<OnPlayerTurnActivator>().Owner = TypeOfOwnership.Player1;
+            var enemyHud = Scenes.Child(battle.Player2.gameObject, "Hud");
+            enemyHud.SetActive(false);
+            var line = Scenes.Child(enemyHud, "Line").AddComponent<GuiAimingLine>();
+            line.gameObject.AddComponent<Image>();
+            var symbols = Scenes.Child(enemyHud, "Letters").AddComponent<GuiAimingSymbols>();
+            symbols.IsHorizontal = true;
+            for (int i = 0; i < 10; i++) Scenes.Child(symbols.gameObject, "Letter" + i).AddComponent<Text>();
+            hud.SetActive(true);
+            enemyHud.SetActive(true);
+            Host.Step();
+            Assert.Equal("20", aimText.GetComponent<Text>().text);
+
+            var target = battle.Player2.Field.Ships.First(s => s.Decks == 1).GetShipCells()[0];
+            Host.SetMouse(Scenes.CellPoint(battle.Player2.Field, target.X, target.Y), true);
+            Host.Step();
+            Assert.EndsWith(":" + (target.Y + 1), aimText.GetComponent<Text>().text);
+            Assert.True(line.AimingImage.enabled);
+            Assert.Equal(target.transform.position.x, line.transform.position.x, 3);
+            Assert.Equal(symbols.ActiveColor, (Color32)symbols.GetComponentsInChildren<Text>()[target.X].color);
+            Host.SetMouse(Scenes.CellPoint(battle.Player2.Field, target.X, target.Y), false);
+            Host.Step();
+            Host.Step();
+
+            Assert.Equal("3", counter.GetComponent<Text>().text);
+            Assert.Equal(1, changed);
+            Host.Run(16f);
+            Assert.Equal(aimText.Red, aimText.GetComponent<Text>().color);
+            Tap(Water(battle.Player2));
+            Assert.False(hud.transform.Find("Player1Turn").gameObject.activeSelf);
+            AssertNoExceptions();
+        }
+
+        [Fact]
+        public void Autoplace_PlacesTheStandardFleetWithNoShipsTouching()
+        {
+            Load(Scenes.Single);
+            foreach (var player in battle.Players)
+            {
+                var ships = player.Field.Ships;
+                Assert.Equal(new[] { 4, 3, 3, 2, 2, 2, 1, 1, 1, 1 }, ships.Select(s => s.Decks));
+                Assert.All(ships, s => Assert.True(s.IsPlaced));
+                foreach (var a in ships)
+                    foreach (var b in ships.Where(b => b != a))
+                        Assert.All(a.GetShipCells(), ca => Assert.All(b.GetShipCells(), cb => Assert.True(ca.Distance(cb) > 1)));
+            }
+            var field = battle.Player1.Field;
+            var corner = field.Ships[0].GetShipCells()[0];
+            var lone = field.Ships.Last();
+            lone.Free();
+            Assert.False(field.TryPlaceOnField(lone, field[corner.X < 9 ? corner.X + 1 : corner.X - 1, corner.Y < 9 ? corner.Y + 1 : corner.Y - 1]));
+        }
+
+        [Fact]
+        public void Computer_ProbesAroundAHitThenFollowsTheLineUntilTheShipSinks()
+        {
+            Load(Scenes.Single);
+            var ai = battle.Player2.GetComponent<AiInput>();
+            var cells = battle.Player1.Field.Ships.First(s => s.Decks == 4).GetShipCells();
+            battle.Player2.Shoot(cells[1]);
+            Assert.Equal(TypeOfAiState.ShipHited, ai.CurrentAiState);
+            battle.Player2.Shoot(cells[2]);
+            Assert.Equal(TypeOfAiState.ShipRecognized, ai.CurrentAiState);
+            var next = ai.GetNextShipCell(new List<Cell2D> { cells[1], cells[2] });
+            Assert.Contains(next, new[] { cells[0], cells[3] });
+            battle.Player2.Shoot(cells[0]);
+            battle.Player2.Shoot(cells[3]);
+            Assert.Equal(TypeOfAiState.SeekShip, ai.CurrentAiState);
+        }
+    }
+}

@@ -1,0 +1,117 @@
+using System.Collections.Generic;
+using System.IO;
+using Altevel;
+using Example;
+using TALVANIX;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class GameClassesTests : WorldTest
+    {
+        [Fact]
+        public void EncryptedPrefs_KeepValuesOverARestartWithNoPlainTextInTheFile()
+        {
+            EncryptedPrefs.SetString("PlayerName", "Nemo");
+            EncryptedPrefs.SetInt("AiDifficulty", 3);
+            EncryptedPrefs.SetBool("VibraOff", true);
+            EncryptedPrefs.SetFloat("Volume", 0.25f);
+            EncryptedPrefs.Set("PlayerStatSingle", new PlayerStat { Victories = 7, Shots = 40 });
+            EncryptedPrefs.Save();
+            Scenes.Start(DataPath);
+
+            Assert.Equal("Nemo", EncryptedPrefs.GetString("PlayerName"));
+            Assert.Equal(3, EncryptedPrefs.GetInt("AiDifficulty"));
+            Assert.True(EncryptedPrefs.GetBool("VibraOff"));
+            Assert.Equal(0.25f, EncryptedPrefs.GetFloat("Volume"));
+            Assert.Equal(7, EncryptedPrefs.Get<PlayerStat>("PlayerStatSingle", null).Victories);
+            var file = File.ReadAllText(Path.Combine(DataPath, "PlayerPrefs.json"));
+            foreach (var plain in new[] { "PlayerName", "Nemo", "AiDifficulty", "VibraOff", "Volume", "PlayerStat", "Victories" })
+                Assert.DoesNotContain(plain, file);
+        }
+
+        [Fact]
+        public void Ranks_BeatingTheTutorialComputerGivesAWinAndItsBonusAnchor()
+        {
+            Scenes.Load(Scenes.Single);
+            var battle = BattleController.Instance;
+            Assert.Equal(TypeOfDifficulty.Tutorial, battle.Player2.GetComponent<AiInput>().Difficulty);
+            battle.WinInstant();
+
+            Assert.Equal(2, RankSystemSpectator.Instance.Anchors);
+            Assert.True(EncryptedPrefs.GetBool("IsSinglePlayerStartTutorialWasShown"));
+        }
+
+        [Fact]
+        public void Ranks_WinsCountMoreAgainstHigherRanksAndOnlineLossesNeverGoBelowZero()
+        {
+            var ranks = RankSystemSpectator.Instance;
+            ranks.Win(Rank.Admiral, RankChangeSystem.Mode.MultiPlayer);
+            Assert.Equal(8, ranks.Anchors);
+            ranks.GetBonusAnchors(2);
+            Assert.Equal(Rank.Sailor, ranks.PlayerRank);
+            ranks.Win(Rank.CabinBoy, RankChangeSystem.Mode.SinglePlayer);
+            Assert.Equal(11, ranks.Anchors);
+            for (int i = 0; i < 7; i++) ranks.Lose(Rank.Admiral, RankChangeSystem.Mode.MultiPlayer);
+            Assert.Equal(0, ranks.Anchors);
+            ranks.GetBonusAnchors(60);
+            Assert.Equal(Rank.Admiral, ranks.PlayerRank);
+        }
+
+        [Fact]
+        public void Localization_ATextFollowsTheLanguageAndGetGivesThePhrase()
+        {
+            var phrase = new LeanPhrase { Name = "VkEnter" };
+            phrase.AddTranslation("English").Text = "Sign in";
+            phrase.AddTranslation("Russian").Text = "Войти";
+            Localization.Instance.Phrases = new List<LeanPhrase> { phrase };
+            var label = new GameObject("Label", typeof(RectTransform));
+            label.SetActive(false);
+            label.AddComponent<LeanLocalizedText>().PhraseName = "VkEnter";
+            label.SetActive(true);
+
+            Assert.Equal("Sign in", label.GetComponent<Text>().text);
+            Localization.Instance.SetLanguage("Russian");
+            Assert.Equal("Войти", label.GetComponent<Text>().text);
+            Assert.Equal("Войти", Localization.Get("VkEnter"));
+            Scenes.Start(DataPath);
+            Assert.Equal("Russian", Localization.Instance.CurrentLanguage);
+        }
+
+        [Fact]
+        public void AdManager_ShowsThroughAProviderHonouringTagTimingAndTheRemoveAdsFlag()
+        {
+            var go = new GameObject("AdManager");
+            var ads = go.AddComponent<AdManager>();
+            ads.ShowTimings.Add(new AdManager.AdTagTiming { Tag = "menu", Interval = 60f });
+            var unity = go.AddComponent<UnityAdProvider>();
+            var shown = new List<TypeOfAd>();
+            unity.AdBegan += (p, type) => shown.Add(type);
+
+            ads.ShowAd(TypeOfAd.Interstitial, TypeOfAdNetwork.Appodeal, "menu", true);
+            Assert.Empty(shown);
+            ads.ShowAd(TypeOfAd.Interstitial, TypeOfAdNetwork.Appodeal, "menu");
+            Assert.Single(shown);
+            ads.ShowAd(TypeOfAd.Interstitial, TypeOfAdNetwork.UnityAds, "menu");
+            Assert.Single(shown);
+            Assert.False(ads.IsRelaxed("menu"));
+            Host.Run(60f, 0.5f);
+            Assert.True(ads.IsRelaxed("menu"));
+
+            EncryptedPrefs.SetBool("IsAdDisabled", true);
+            ads.ShowAd(TypeOfAd.Interstitial, TypeOfAdNetwork.UnityAds, "menu");
+            ads.ShowAd(TypeOfAd.Rewarded, TypeOfAdNetwork.UnityAds);
+            Assert.Equal(new[] { TypeOfAd.Interstitial, TypeOfAd.Rewarded }, shown);
+        }
+
+        [Fact]
+        public void SceneLoader_LoadsTheNamedScene()
+        {
+            new GameObject("Play").AddComponent<GuiSceneLoader>().Load(Scenes.Hotseat);
+            Host.Step();
+            Assert.Equal(TypeOfGame.Hotseat, BattleController.Instance.GameType);
+        }
+    }
+}
