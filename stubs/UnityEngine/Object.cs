@@ -46,15 +46,10 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, null, null); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Clone(original, parent, null, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, parent, position, rotation); }
-        public static Object Instantiate(Object original) { return Clone(original, null, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, position, rotation); }
-
-        static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
+        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate(original, null); }
+        public static Object Instantiate(Object original) { return Instantiate(original, null); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
+        public static Object Instantiate(Object original, Transform parent)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -72,8 +67,6 @@ namespace UnityEngine
             clone.name = srcGo.name + "(Clone)";
             if (parent != null) clone.transform.SetParentRaw(parent);
             else World.AddRoot(clone);
-            if (position.HasValue) clone.transform.position = position.Value;
-            if (rotation.HasValue) clone.transform.rotation = rotation.Value;
             clone.RefreshActive();
             return (Object)map[original];
         }
@@ -123,7 +116,6 @@ namespace UnityEngine
         {
             get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -187,7 +179,6 @@ namespace UnityEngine
         public HideFlags hideFlags { get; set; }
         public SceneManagement.Scene scene { get { return new SceneManagement.Scene { name = isAsset ? "" : SceneManagement.SceneManager.activeScene, rootCount = isAsset ? 0 : World.roots.Count }; } }
         public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
-        public void SendMessage(string method, object value = null) { foreach (var c in components.ToArray()) Messages.Send(c, method, value); }
 
         public static GameObject Find(string name)
         {
@@ -235,7 +226,6 @@ namespace UnityEngine
         public Transform transform { get { return owner.transform; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
-        public bool CompareTag(string t) { return owner.tag == t; }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
@@ -265,7 +255,6 @@ namespace UnityEngine
                 if (includeInactive || t.gameObject.activeInHierarchy) result.AddRange(t.gameObject.GetComponents<T>());
             return result.ToArray();
         }
-        public void SendMessage(string method, object value = null) { owner.SendMessage(method, value); }
 
         [NonSerialized] internal bool awoken, enabledCalled, started;
         internal virtual bool IsEnabled { get { return true; } }
@@ -282,7 +271,7 @@ namespace UnityEngine
         {
             if (awoken) Messages.Send(this, "OnDestroy");
             destroyed = true;
-            if (this is MonoBehaviour mb) { Coroutines.StopAll(mb); Invokes.Cancel(mb, null); }
+            if (this is MonoBehaviour mb) { Coroutines.StopAll(mb); Invokes.Cancel(mb); }
         }
         internal override void DestroyNow()
         {
@@ -318,13 +307,8 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)Messages.Find(GetType(), methodName, 0).Invoke(this, null)); }
         public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, c => c == routine); }
         public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, c => c.routine == routine); }
-        public void StopAllCoroutines() { Coroutines.StopAll(this); }
-        public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Invokes.Add(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Invokes.Cancel(this, null); }
-        public void CancelInvoke(string methodName) { Invokes.Cancel(this, methodName); }
-        public bool IsInvoking(string methodName) { return Invokes.IsInvoking(this, methodName); }
         public static void print(object message) { Debug.Log(message); }
+        public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time); }
     }
 
     static class Messages

@@ -30,7 +30,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; Debug.Log("Audio: " + name + " plays"); }
-        public void Stop() { isPlaying = false; }
     }
 
     public class Animator : Behaviour
@@ -38,7 +37,6 @@ namespace UnityEngine
         public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public readonly List<string> triggers = new List<string>();
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out var v) && v; }
         public void SetTrigger(string name) { triggers.Add(name); }
     }
 

@@ -17,7 +17,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get { return Host.realtime; } }
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; internal set; }
     }
 
     public static class Host
@@ -48,7 +47,6 @@ namespace UnityEngine
             Vibrations = 0;
             Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = realtime = 0f;
             Time.timeScale = 1f;
-            Time.frameCount = 0;
             Input.Reset();
             SceneManager.activeScene = "";
             Application.persistentDataPath = persistentDataPath ?? Application.persistentDataPath;
@@ -85,16 +83,14 @@ namespace UnityEngine
             Time.unscaledTime += dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.frameCount++;
             foreach (var c in World.ActiveComponents())
                 if (!c.started && c.IsEnabled && !c.destroyed && c is MonoBehaviour) { c.started = true; Messages.Send(c, "Start"); }
             foreach (var c in World.ActiveComponents())
                 if (c.started && c.IsEnabled) Messages.Send(c, "Update");
             Invokes.Run();
-            Coroutines.Run(false);
+            Coroutines.Run();
             foreach (var c in World.ActiveComponents())
                 if (c.started && c.IsEnabled) Messages.Send(c, "LateUpdate");
-            Coroutines.Run(true);
             World.ProcessDestroys(false);
             if (pendingScene != null) SceneManager.DoLoad();
         }
@@ -107,7 +103,6 @@ namespace UnityEngine
     }
 
     public class YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;
@@ -133,7 +128,7 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal Func<bool> waiting;
-        internal bool endOfFrame, done;
+        internal bool done;
     }
 
     static class Coroutines
@@ -156,11 +151,11 @@ namespace UnityEngine
         }
         internal static void StopAll(MonoBehaviour owner) { Stop(owner, c => true); }
 
-        internal static void Run(bool endOfFrame)
+        internal static void Run()
         {
             foreach (var c in all.ToList())
             {
-                if (c.done || c.endOfFrame != endOfFrame) continue;
+                if (c.done) continue;
                 if (c.waiting != null && c.waiting()) continue;
                 Advance(c);
             }
@@ -169,7 +164,6 @@ namespace UnityEngine
         static void Advance(Coroutine c)
         {
             c.waiting = null;
-            c.endOfFrame = false;
             while (c.stack.Count > 0 && !c.done)
             {
                 var top = c.stack.Peek();
@@ -180,7 +174,6 @@ namespace UnityEngine
                 object y = top.Current;
                 if (y is WaitForSeconds w) { float until = Time.time + w.seconds; c.waiting = () => Time.time < until; }
                 else if (y is Coroutine inner) c.waiting = () => !inner.done;
-                else if (y is WaitForEndOfFrame) c.endOfFrame = true;
                 else if (y is CustomYieldInstruction cy) c.waiting = () => cy.keepWaiting;
                 else if (y is AsyncOperation op) c.waiting = () => !op.isDone;
                 else if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
@@ -193,23 +186,19 @@ namespace UnityEngine
 
     static class Invokes
     {
-        internal class Call { public MonoBehaviour owner; public string method; public float at, repeat; }
+        internal class Call { public MonoBehaviour owner; public string method; public float at; }
         internal static readonly List<Call> all = new List<Call>();
 
-        internal static void Add(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void Add(MonoBehaviour owner, string method, float time)
         {
-            all.Add(new Call { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+            all.Add(new Call { owner = owner, method = method, at = Time.time + time });
         }
-        internal static void Cancel(MonoBehaviour owner, string method)
-        {
-            all.RemoveAll(c => c.owner == (object)owner && (method == null || c.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string method) { return all.Any(c => c.owner == (object)owner && c.method == method); }
+        internal static void Cancel(MonoBehaviour owner) { all.RemoveAll(c => c.owner == (object)owner); }
         internal static void Run()
         {
             foreach (var c in all.Where(c => c.at <= Time.time).ToList())
             {
-                if (c.repeat > 0) c.at += c.repeat; else all.Remove(c);
+                all.Remove(c);
                 if (c.owner) Messages.Send(c.owner, c.method);
             }
         }
@@ -241,8 +230,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 }
 

@@ -219,7 +219,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger;
         internal abstract bool ContainsLocal(Vector2 local);
         public bool OverlapPoint(Vector2 point)
         {
