@@ -216,6 +216,7 @@ namespace Altevel
                 selectedShip.Hide();
             }
 
+            field.Save();
             selectedShip = null;
             return result;
         }
