@@ -60,6 +60,12 @@ public class GuiVk : MonoBehaviour
 		VkApi.LoggedOut += this.Gui_LoggedOut;
 	}
 
+	private void OnDestroy()
+	{
+		VkApi.LoggedIn -= this.Gui_LoggedIn;
+		VkApi.LoggedOut -= this.Gui_LoggedOut;
+	}
+
 	/// <summary>
 	/// Проверяем авторизован ли пользователь, и устанавливаем соответсвующие значения кнопкам.
 	/// </summary>
@@ -213,7 +219,7 @@ public class GuiVk : MonoBehaviour
 	{
 		if (r.error != null)
 		{
-			UnityEngine.Object.FindObjectOfType<GlobalErrorHandler>().Notification.Notify(r);
+			GlobalErrorHandler.Instance.Notification.Notify(r);
 			return;
 		}
 

@@ -41,7 +41,7 @@ public class VKManager : Singleton<VKManager>
 		// No callback is set, so the response is not handled here.
 		VKRequest request = new VKRequest()
 		                    {
-		                    	url = "account.getProfileInfo=" + VkApi.CurrentToken.user_id
+		                    	url = "account.getProfileInfo?user_id=" + VkApi.CurrentToken.user_id
 		                    };
 		Api.Call(request);
 	}

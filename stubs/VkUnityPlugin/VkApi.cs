@@ -66,6 +66,7 @@ namespace com.playGenesis.VkUnityPlugin
         public void Call(VKRequest r)
         {
             Debug.Log("VK stand-in: " + r.url);
+            VkStandIn.Requests.Add(r);
             StartCoroutine(Later(() =>
             {
                 Answer(r);
@@ -110,6 +111,8 @@ namespace com.playGenesis.VkUnityPlugin
                     long id = q.TryGetValue("user_id", out s) ? long.Parse(s) : VkStandIn.User.id;
                     VKUser u = new[] { VkStandIn.User }.Concat(VkStandIn.Friends).FirstOrDefault(f => f.id == id);
                     return u == null ? (object)new VKError { error_code = 113, error_msg = "Invalid user id" } : new List<object> { ToJson(u) };
+                case "account.getProfileInfo":
+                    return ToJson(VkStandIn.User);
                 case "apps.getFriendsList":
                     int count = q.TryGetValue("count", out s) ? int.Parse(s) : 20;
                     bool extended = q.TryGetValue("extended", out s) && s == "1";

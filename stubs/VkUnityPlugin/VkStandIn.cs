@@ -9,6 +9,7 @@ namespace com.playGenesis.VkUnityPlugin
         public static List<VKUser> Friends;
         public static HashSet<long> Groups;
         public static List<long> Invited;
+        public static List<VKRequest> Requests;
 
         static VkStandIn() { Reset(); }
 
@@ -18,6 +19,7 @@ namespace com.playGenesis.VkUnityPlugin
             Friends = new List<VKUser>();
             Groups = new HashSet<long>();
             Invited = new List<long>();
+            Requests = new List<VKRequest>();
             VkApi.ResetSession();
         }
     }
