@@ -7,13 +7,14 @@ public class AltevelStore : MonoBehaviour, IStoreListener
     private IStoreController controller;
     private IExtensionProvider extensions;
 
-    public AltevelStore()
+    void Awake()
     {
         var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
         builder.AddProduct("remove_ads", ProductType.NonConsumable, new IDs
             {
                 { "unity3d.nonconsumable.ads", GooglePlay.Name },
             });
+        UnityPurchasing.Initialize(this, builder);
     }
 
     public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
@@ -41,7 +42,7 @@ public class AltevelStore : MonoBehaviour, IStoreListener
     public void PurchaseAdRemover()
     {
         KLogger.Log("Trying PurchaseAdRemover");
-        controller.InitiatePurchase("unity3d.nonconsumable.adds");
+        controller.InitiatePurchase("remove_ads");
     }
 
     public void OnInitializeFailed(InitializationFailureReason error)
@@ -52,6 +53,7 @@ public class AltevelStore : MonoBehaviour, IStoreListener
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
     {
         KLogger.Log("PurchaseProcessingResult.Complete");
+        FindObjectOfType<GuiPurchaser>().Purchaise();
         return PurchaseProcessingResult.Complete;
     }
 

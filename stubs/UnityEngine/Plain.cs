@@ -138,7 +138,12 @@ namespace UnityEngine
     public static class GUI
     {
         public static GUISkin skin { get; } = new GUISkin();
-        public static bool Button(Rect position, string text) { return false; }
+        /// True on the frame the left button is released over the button (GUI y runs down from the top of the screen).
+        public static bool Button(Rect position, string text)
+        {
+            float x = Input.mousePosition.x, y = Screen.height - Input.mousePosition.y;
+            return Input.GetMouseButtonUp(0) && x >= position.xMin && x < position.xMax && y >= position.yMin && y < position.yMax;
+        }
         public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
         public static void Box(Rect position, string text) { }

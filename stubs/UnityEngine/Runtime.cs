@@ -94,6 +94,8 @@ namespace UnityEngine
             Coroutines.Run(false);
             foreach (var c in World.ActiveComponents())
                 if (c.started && c.IsEnabled) Messages.Send(c, "LateUpdate");
+            foreach (var c in World.ActiveComponents())
+                if (c.started && c.IsEnabled) Messages.Send(c, "OnGUI");
             Coroutines.Run(true);
             World.ProcessDestroys(false);
             if (pendingScene != null) SceneManager.DoLoad();
