@@ -148,8 +148,12 @@ namespace UnityEngine
             if (c is Transform && components.Count > 0)
             {
                 var old = transform;
-                ((Transform)c).CopyFrom(old);
+                var t = (Transform)c;
+                t.CopyFrom(old);
                 components[0] = c;
+                t.parentTransform = old.parentTransform;
+                if (t.parentTransform != null) t.parentTransform.children[t.parentTransform.children.IndexOf(old)] = t;
+                foreach (var child in old.children) { child.parentTransform = t; t.children.Add(child); }
             }
             else components.Add(c);
         }

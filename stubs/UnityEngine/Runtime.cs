@@ -33,8 +33,8 @@ namespace UnityEngine
         /// Destroys the whole world and forgets scenes, assets, time, input and the loaded PlayerPrefs.
         public static void Reset(string persistentDataPath = null)
         {
-            foreach (var r in World.roots.ToArray()) Object.DestroyImmediate(r);
-            World.roots.Clear();
+            for (int pass = 0; pass < 10 && World.roots.Count > 0; pass++)
+                foreach (var r in World.roots.ToArray()) Object.DestroyImmediate(r);
             World.destroyQueue.Clear();
             Coroutines.all.Clear();
             Invokes.all.Clear();
@@ -91,6 +91,8 @@ namespace UnityEngine
             Coroutines.Run();
             foreach (var c in World.ActiveComponents())
                 if (c.started && c.IsEnabled) Messages.Send(c, "LateUpdate");
+            foreach (var c in World.ActiveComponents())
+                if (c.started && c.IsEnabled) Messages.Send(c, "OnGUI");
             World.ProcessDestroys(false);
             if (pendingScene != null) SceneManager.DoLoad();
         }
