@@ -332,8 +332,6 @@ namespace Altevel
             sessionStat[winner.Opponent].Defeats++;
             sessionStat[winner.Opponent].ShipsLost += winner.Opponent.GetDestroyedShips().Count;
 
-            GooglePlayAchievementAndLeaderBoards(winner);
-
             SetUpNewRanksAndAcnhors(winner);
 
             var ai = Player2.GetComponent<AiInput>();
@@ -356,6 +354,8 @@ namespace Altevel
             LevelDataTransferer.Push("PlayerStat" + GameType, sessionStat[Player1]);
             EncryptedPrefs.Set("PlayerStat" + GameType, stat);
             EncryptedPrefs.Save();
+
+            GooglePlayAchievementAndLeaderBoards(winner);
         }
 
         private void StopGame()
@@ -408,7 +408,6 @@ namespace Altevel
             if (IsStatRegistered())
             {
                 sessionStat[sender].ShipsDestroyed++;
-                sessionStat[sender.Opponent].ShipsLost++;
             }
             sender.ShipsDestroyedInARow++;
 
