@@ -12,7 +12,7 @@ namespace Example
     {
         public const string Single = "3.1_PlaySceneSingle", Hotseat = "3.3_PlaySceneHotSeat", Network = "3.2_PlaySceneNetwork", NetworkFake = "3.4_PlaySceneNetworkFake";
         public const float FieldSize = 500f;
-        static GameObject cell, hit, miss, effects;
+        static GameObject cell, hit, miss, effects, checker;
         static GameObject[] ships;
 
         /// Resets the stand-in world (PlayerPrefs in the given folder) and registers the assets and the battle scenes.
@@ -47,11 +47,14 @@ namespace Example
                 var controller = effects.AddComponent<EffectController>();
                 controller.HitEffect = hit.GetComponent<Hit>();
                 controller.MissEffect = miss.GetComponent<Miss>();
+                checker = Host.NewPrefab("[Resource]ConnectionChecker");
+                checker.AddComponent<ConnectionChecker>().Address = "127.0.0.1";
             }
             Host.RegisterAsset(Cell2D.Resource, cell);
             for (int decks = 1; decks <= 4; decks++) Host.RegisterAsset(ships[decks].name, ships[decks]);
             Host.RegisterAsset(hit.name, hit);
             Host.RegisterAsset(effects.name, effects);
+            Host.RegisterAsset(checker.name, checker);
         }
 
         /// Builds the battle scene inactive, sets what the scene file would hold, then activates it as a load does.
@@ -65,10 +68,19 @@ namespace Example
             sound.DestroySound = Child(sound.gameObject, "DestroySound").AddComponent<AudioSource>();
             var battle = Child(root, "BattleController").AddComponent<BattleController>();
             battle.GameType = type;
-            Player(root, TypeOfOwnership.Player1, 1300f).gameObject.AddComponent<TouchInput>();
+            var player1 = Player(root, TypeOfOwnership.Player1, 1300f).gameObject;
+            player1.AddComponent<TouchInput>();
             var player2 = Player(root, TypeOfOwnership.Player2, 700f).gameObject;
             if (type == TypeOfGame.Hotseat) player2.AddComponent<TouchInput>();
             else if (type == TypeOfGame.Single) player2.AddComponent<AiInput>();
+            else
+            {
+                player1.AddComponent<NetInputProvider>();
+                player1.AddComponent<NetPlayerSkipTurnKiller>();
+                player2.AddComponent<NetInputReceiver>();
+                player2.AddComponent<SBNetPlayerAiReplacer>();
+                Child(root, "SBNetPlayManager").AddComponent<SBNetPlayManager>().gameObject.AddComponent<SBNetAutoDisconnect>();
+            }
             root.SetActive(true);
             return battle;
         }

@@ -8,7 +8,7 @@ public class AiNameSelector : MonoBehaviour
 {
     private ToggleGroup group;
 
-    void Awake()
+    void Start()
     {
         group = GetComponent<ToggleGroup>();
         var toggles = GetComponentsInChildren<Toggle>(true);
