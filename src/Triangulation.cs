@@ -52,7 +52,7 @@ public static class Triangulation {
     /// Sign of the 2D cross product: 1 or -1 gives the turn direction, 0 means collinear.
     /// </summary>
     private static float GetClockwiseCoef(Vector2 v1, Vector2 v2) {
-        return Mathf.Sign(v1.x * v2.y - v1.y * v2.x);
+        return System.Math.Sign(v1.x * v2.y - v1.y * v2.x);
     }
     
 

@@ -10,8 +10,7 @@ namespace TALVANIX
 
         public LimitedF(float min, float max, float value)
         {
-            Min = min;
-            Max = max;
+            Set(min, max);
             Value = value;
         }
 

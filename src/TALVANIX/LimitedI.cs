@@ -11,8 +11,7 @@ namespace TALVANIX
 
         public LimitedI(int min, int max, int value)
         {
-            Min = min;
-            Max = max;
+            Set(min, max);
             Value = value;
         }
 

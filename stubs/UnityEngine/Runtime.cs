@@ -34,8 +34,7 @@ namespace UnityEngine
         /// Destroys the whole world and forgets scenes, assets, time, input and the loaded PlayerPrefs.
         public static void Reset(string persistentDataPath = null)
         {
-            foreach (var r in World.roots.ToArray()) Object.DestroyImmediate(r);
-            World.roots.Clear();
+            while (World.roots.Count > 0) foreach (var r in World.roots.ToArray()) Object.DestroyImmediate(r);
             World.destroyQueue.Clear();
             Coroutines.all.Clear();
             Invokes.all.Clear();

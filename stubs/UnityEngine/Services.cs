@@ -106,7 +106,7 @@ namespace UnityEngine
         public static object FromJson(string json, Type type)
         {
             if (string.IsNullOrEmpty(json)) return null;
-            object obj = type.IsValueType ? Activator.CreateInstance(type) : Activator.CreateInstance(type, true);
+            object obj = New(type);
             Read(JsonNode.Parse(json).AsObject(), obj);
             return obj;
         }
@@ -115,6 +115,8 @@ namespace UnityEngine
             if (!string.IsNullOrEmpty(json)) Read(JsonNode.Parse(json).AsObject(), objectToOverwrite);
         }
 
+        // As Unity's serializer, a class without a parameterless constructor is made without running one.
+        static object New(Type t) { return t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t); }
         static IEnumerable<FieldInfo> Fields(Type t)
         {
             var chain = new List<Type>();
@@ -128,7 +130,7 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsValueType && t.Namespace == "UnityEngine") return true;
             var e = ElementType(t);
             if (e != null) return ElementType(e) == null && Serializable(e);
-            return !t.IsInterface && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute)) && !typeof(Delegate).IsAssignableFrom(t) && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>));
+            return t != typeof(object) && !t.IsInterface && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute)) && !typeof(Delegate).IsAssignableFrom(t) && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>));
         }
 
         static JsonNode Write(object v)
@@ -179,7 +181,7 @@ namespace UnityEngine
                 foreach (var x in items) l.Add(x);
                 return l;
             }
-            object obj = existing ?? Activator.CreateInstance(t, true);
+            object obj = existing ?? New(t);
             Read(node.AsObject(), obj);
             return obj;
         }

@@ -37,6 +37,7 @@ namespace Swift.Eternity
 	}
 
 	// Actual error code
+	[Serializable]
 	public struct JsonRpcErrorObj
 	{
 		public int Code;		// Standard 2.0 codes is: -32700 .. -32000
