@@ -12,7 +12,7 @@ namespace Example
     {
         public const string Single = "3.1_PlaySceneSingle", Hotseat = "3.3_PlaySceneHotSeat", Network = "3.2_PlaySceneNetwork", NetworkFake = "3.4_PlaySceneNetworkFake";
         public const float FieldSize = 500f;
-        static GameObject cell, hit, miss, effects, vkFriend, checker;
+        static GameObject cell, hit, miss, effects, vkFriend, checker, logger;
         static GameObject[] ships;
 
         /// Resets the stand-in world (PlayerPrefs in the given folder) and registers the assets and the battle scenes.
@@ -52,6 +52,7 @@ namespace Example
                 Host.NewPrefab("Photo", typeof(RectTransform), typeof(Image)).transform.SetParent(vkFriend.transform, false);
                 checker = Host.NewPrefab("[Resource]ConnectionChecker");
                 checker.AddComponent<ConnectionChecker>().Address = "127.0.0.1";
+                logger = Host.NewPrefab("[Resource]Logger", typeof(TALVANIX.OnScreenLogger));
             }
             Host.RegisterAsset(Cell2D.Resource, cell);
             for (int decks = 1; decks <= 4; decks++) Host.RegisterAsset(ships[decks].name, ships[decks]);
@@ -59,6 +60,7 @@ namespace Example
             Host.RegisterAsset(effects.name, effects);
             Host.RegisterAsset(vkFriend.name, vkFriend);
             Host.RegisterAsset(checker.name, checker);
+            Host.RegisterAsset(logger.name, logger);
         }
 
         /// Builds the battle scene inactive, sets what the scene file would hold, then activates it as a load does.
