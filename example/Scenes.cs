@@ -12,7 +12,7 @@ namespace Example
     {
         public const string Single = "3.1_PlaySceneSingle", Hotseat = "3.3_PlaySceneHotSeat", Network = "3.2_PlaySceneNetwork", NetworkFake = "3.4_PlaySceneNetworkFake";
         public const float FieldSize = 500f;
-        static GameObject cell, hit, miss, effects;
+        static GameObject cell, hit, miss, effects, analytics;
         static GameObject[] ships;
 
         /// Resets the stand-in world (PlayerPrefs in the given folder) and registers the assets and the battle scenes.
@@ -47,11 +47,13 @@ namespace Example
                 var controller = effects.AddComponent<EffectController>();
                 controller.HitEffect = hit.GetComponent<Hit>();
                 controller.MissEffect = miss.GetComponent<Miss>();
+                analytics = Host.NewPrefab("[Resource]GAnalytics", typeof(GoogleAnalyticsV3), typeof(GAnalytics));
             }
             Host.RegisterAsset(Cell2D.Resource, cell);
             for (int decks = 1; decks <= 4; decks++) Host.RegisterAsset(ships[decks].name, ships[decks]);
             Host.RegisterAsset(hit.name, hit);
             Host.RegisterAsset(effects.name, effects);
+            Host.RegisterAsset(analytics.name, analytics);
         }
 
         /// Builds the battle scene inactive, sets what the scene file would hold, then activates it as a load does.

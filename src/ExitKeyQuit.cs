@@ -58,8 +58,8 @@ public class ExitKeyQuit : Singleton<ExitKeyQuit>
 
     private void OnEscapeButtonPressed()
     {
-        // Open popups take precedence, so back never quits while a popup is tracked.
-        if (ShowedPopups.Count > 0)
+        // Open popups take precedence, except the confirm window, on which a second press quits.
+        if (ShowedPopups.Count > 0 && ShowedPopups.Peek() != ConfirmWindow)
             EmulateGuiButtonPressed();
         else
             ShowConfirmWindow();

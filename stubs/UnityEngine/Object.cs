@@ -347,7 +347,7 @@ namespace UnityEngine
             if (c.destroyed && name != "OnDestroy") return;
             var m = Find(c.GetType(), name, arg == null ? 0 : 1);
             if (m == null) return;
-            try { m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
+            try { if (m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }) is IEnumerator routine && name == "Start") ((MonoBehaviour)c).StartCoroutine(routine); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
     }
