@@ -1,5 +1,6 @@
 // The host's part of the game: the assets the game loads through Resources (blank placeholders for art), the
 // battle scene built as Unity would load it, and taps on a field's cells. The example and the tests share it.
+using System.Collections.Generic;
 using System.Text;
 using Altevel;
 using UnityEngine;
@@ -12,8 +13,8 @@ namespace Example
     {
         public const string Single = "3.1_PlaySceneSingle", Hotseat = "3.3_PlaySceneHotSeat", Network = "3.2_PlaySceneNetwork", NetworkFake = "3.4_PlaySceneNetworkFake";
         public const float FieldSize = 500f;
-        static GameObject cell, hit, miss, effects, vkFriend, checker, logger;
-        static GameObject[] ships;
+        static GameObject cell;
+        static readonly List<GameObject> assets = new List<GameObject>();
 
         /// Resets the stand-in world (PlayerPrefs in the given folder) and registers the assets and the battle scenes.
         public static void Start(string dataPath)
@@ -31,36 +32,34 @@ namespace Example
         {
             if (cell == null)
             {
-                cell = Host.NewPrefab(Cell2D.Resource);
+                cell = Prefab(Cell2D.Resource);
                 cell.layer = LayerMask.NameToLayer("Field");
                 cell.AddComponent<Cell2D>();
-                ships = new GameObject[5];
                 for (int decks = 1; decks <= 4; decks++)
                 {
-                    ships[decks] = Host.NewPrefab(Ship.GetShipReourceName(decks));
-                    ships[decks].AddComponent<Ship>().Decks = decks;
-                    Host.NewPrefab("Image", typeof(RectTransform), typeof(Image)).transform.SetParent(ships[decks].transform, false);
+                    var ship = Prefab(Ship.GetShipReourceName(decks));
+                    ship.AddComponent<Ship>().Decks = decks;
+                    Host.NewPrefab("Image", typeof(RectTransform), typeof(Image)).transform.SetParent(ship.transform, false);
                 }
-                hit = Host.NewPrefab(Ship.ExplosionResource, typeof(Hit), typeof(Animator));
-                miss = Host.NewPrefab("Miss", typeof(Miss));
-                effects = Host.NewPrefab("[Resource]EffectController");
-                var controller = effects.AddComponent<EffectController>();
-                controller.HitEffect = hit.GetComponent<Hit>();
-                controller.MissEffect = miss.GetComponent<Miss>();
-                vkFriend = Host.NewPrefab("VkFriend", typeof(RectTransform), typeof(GuiFriendVkInfo), typeof(GuiVkButtonCommands));
+                var controller = Prefab("[Resource]EffectController", typeof(EffectController)).GetComponent<EffectController>();
+                controller.HitEffect = Prefab(Ship.ExplosionResource, typeof(Hit), typeof(Animator)).GetComponent<Hit>();
+                controller.MissEffect = Host.NewPrefab("Miss", typeof(Miss)).GetComponent<Miss>();
+                var vkFriend = Prefab("VkFriend", typeof(RectTransform), typeof(GuiFriendVkInfo), typeof(GuiVkButtonCommands));
                 Host.NewPrefab("Name", typeof(RectTransform), typeof(Text)).transform.SetParent(vkFriend.transform, false);
                 Host.NewPrefab("Photo", typeof(RectTransform), typeof(Image)).transform.SetParent(vkFriend.transform, false);
-                checker = Host.NewPrefab("[Resource]ConnectionChecker");
-                checker.AddComponent<ConnectionChecker>().Address = "127.0.0.1";
-                logger = Host.NewPrefab("[Resource]Logger", typeof(TALVANIX.OnScreenLogger));
+                Prefab("[Resource]ConnectionChecker", typeof(ConnectionChecker)).GetComponent<ConnectionChecker>().Address = "127.0.0.1";
+                Prefab("[Resource]Logger", typeof(TALVANIX.OnScreenLogger));
+                Prefab("[Resource]GAnalytics", typeof(GoogleAnalyticsV3), typeof(GAnalytics));
             }
-            Host.RegisterAsset(Cell2D.Resource, cell);
-            for (int decks = 1; decks <= 4; decks++) Host.RegisterAsset(ships[decks].name, ships[decks]);
-            Host.RegisterAsset(hit.name, hit);
-            Host.RegisterAsset(effects.name, effects);
-            Host.RegisterAsset(vkFriend.name, vkFriend);
-            Host.RegisterAsset(checker.name, checker);
-            Host.RegisterAsset(logger.name, logger);
+            foreach (var asset in assets) Host.RegisterAsset(asset.name, asset);
+        }
+
+        /// A blank prefab registered under its name, the path the game loads it by.
+        static GameObject Prefab(string path, params System.Type[] components)
+        {
+            var prefab = Host.NewPrefab(path, components);
+            assets.Add(prefab);
+            return prefab;
         }
 
         /// Builds the battle scene inactive, sets what the scene file would hold, then activates it as a load does.
