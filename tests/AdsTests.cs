@@ -6,7 +6,6 @@ using Altevel;
 using Example;
 using TALVANIX;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
@@ -47,8 +46,6 @@ namespace Game.Tests
             return go.AddComponent<Purchaser>();
         }
 
-        static void Click(Component c) { c.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current)); }
-
         /// What the action wrote with Debug.Log.
         static string Console(Action action)
         {
@@ -86,7 +83,7 @@ namespace Game.Tests
             manual.gameObject.SetActive(true);
             var button = manual.GetComponent<Button>();
             Assert.True(button.interactable);
-            Click(manual);
+            Click(button);
             Assert.Single(began);
             Assert.False(button.interactable);
             Host.Run(30f);
@@ -103,10 +100,10 @@ namespace Game.Tests
             AdManagerWith();
             var random = Ui<GuiAdManualRandom>();
             random.Probability = 0f;
-            for (int i = 0; i < 20; i++) Click(random);
+            for (int i = 0; i < 20; i++) Click(random.GetComponent<Button>());
             Assert.Empty(began);
             random.Probability = 1f;
-            Click(random);
+            Click(random.GetComponent<Button>());
             Assert.Single(began);
         }
 

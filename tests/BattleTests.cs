@@ -4,7 +4,6 @@ using Altevel;
 using Example;
 using TALVANIX;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -24,9 +23,7 @@ namespace Game.Tests
             return battle;
         }
 
-        static List<Cell2D> ShipCells(PlayerComponent player) { return player.Field.Ships.SelectMany(s => s.GetShipCells()).ToList(); }
         static Cell2D Water(PlayerComponent player) { return player.Field.Cells.Cast<Cell2D>().First(c => c.IsEmpty && !c.IsHitted); }
-        static void Tap(Cell2D cell) { Scenes.Tap(Scenes.CellPoint((SBField)cell.ParentGrid, cell.X, cell.Y)); }
 
         [Fact]
         public void SingleBattle_SinkingEveryEnemyShipWinsAndRecordsTheStatistics()
@@ -129,7 +126,7 @@ namespace Game.Tests
         {
             Load(Scenes.Single);
             var button = new GameObject("Surrender").AddComponent<GuiPlayer1Lose>().GetComponent<Button>();
-            button.OnPointerClick(new PointerEventData(EventSystem.current));
+            Click(button);
             Assert.Empty(battle.Player1.GetAlivedShips());
             Host.Run(1.1f);
             Assert.Equal("GameLost", result);

@@ -8,7 +8,6 @@ using Example;
 using Swift.Eternity;
 using TALVANIX;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -36,7 +35,6 @@ namespace Game.Tests
             protected override void OnButtonClick() { Clicks++; }
         }
 
-        static PointerEventData Click { get { return new PointerEventData(EventSystem.current); } }
 
         [Fact]
         public void LimitedValuesAndRangesClampNormalizeAndNotify()
@@ -166,7 +164,7 @@ namespace Game.Tests
             dropdown.Set(1, false);
             Assert.Equal((0, 1, -1), (heard, own, picked));
             toggle.Set(false);
-            toggle.OnPointerClick(Click);
+            Click(toggle);
             dropdown.value = 0;
             Assert.Equal((1, 3, 0), (heard, own, picked));
             AssertNoExceptions();
@@ -177,7 +175,7 @@ namespace Game.Tests
         {
             var go = new GameObject("Play", typeof(RectTransform), typeof(Button));
             var clicker = go.AddComponent<Clicker>();
-            go.GetComponent<Button>().OnPointerClick(Click);
+            Click(go.GetComponent<Button>());
             Assert.Equal(1, clicker.Clicks);
             AssertNoExceptions();
         }

@@ -32,7 +32,6 @@ public class MenuTests : WorldTest
     T Add<T>(string name = "", GameObject parent = null, params Type[] more) where T : Component { return Add(name, parent, more.Append(typeof(T)).ToArray()).GetComponent<T>(); }
     void Show() { root.SetActive(true); Host.Step(); }
     static string TextOf(Component c) { return c.GetComponent<Text>().text; }
-    static void Click(Component c) { ((IPointerClickHandler)c).OnPointerClick(new PointerEventData(EventSystem.current)); }
     static void Press(KeyCode key) { Host.SetKey(key, true); Host.Step(); Host.SetKey(key, false); Host.Step(); }
     static string ActiveScene() { return SceneManager.GetActiveScene().name; }
     static Sprite NewSprite() { return Sprite.Create(null, default, default); }
@@ -299,7 +298,7 @@ public class MenuTests : WorldTest
         Add<GuiGAv3LogScreen>().NameScreen = "MainMenu";
         Show();
         Host.Run(6f);
-        foreach (var c in new Component[] { button, timed, toggle, toggle }) Click(c.GetComponent<Selectable>());
+        foreach (var c in new Component[] { button, timed, toggle, toggle }) Click((IPointerClickHandler)c.GetComponent<Selectable>());
         Assert.Equal(new[] { "session start: " + Application.productName + " " + Application.version + " (" + Application.bundleIdentifier + ")",
             "event: Menu / Shown /  / 0", "screen: MainMenu", "session start:   ()", "event: Menu / Play / Single / 1",
             "event: Menu / Wait / 5 / 0", "event: Settings / SoundOn /  / 0" }, GoogleAnalyticsHost.Hits);

@@ -8,7 +8,6 @@ using Example;
 using GooglePlayGames;
 using TALVANIX;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -327,7 +326,7 @@ public class NetworkTests : WorldTest
         root.SetActive(true);
         Host.Step();
         Assert.Equal("Jack", LevelDataTransferer.Peek<string>("OpponentName"));
-        toggles[1].OnPointerClick(new PointerEventData(EventSystem.current));
+        Click(toggles[1]);
         Assert.Equal("Nick", LevelDataTransferer.Peek<string>("OpponentName"));
         AssertNoExceptions();
     }

@@ -4,7 +4,6 @@ using Altevel;
 using Example;
 using TALVANIX;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -63,7 +62,6 @@ namespace Game.Tests
 
         static Vector3 Pool(int decks) { return new Vector3(150f * decks, 300f); }
         Vector2 Cell(int x, int y) { return Scenes.CellPoint(field, x, y); }
-        static void Click(Button button) { button.OnPointerClick(new PointerEventData(EventSystem.current)); }
 
         /// Press, hold while moving to the target past DRAG_CLICK_TIME, release there.
         static void Drag(Vector2 from, Vector2 to, bool release = true)

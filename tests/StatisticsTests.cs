@@ -4,7 +4,6 @@ using Example;
 using GooglePlayGames;
 using TALVANIX;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -29,16 +28,13 @@ namespace Game.Tests
 
         static void SinkAllEnemyShips()
         {
-            var enemy = BattleController.Instance.Player2.Field;
-            foreach (var part in enemy.Ships.SelectMany(s => s.Parts).ToList())
-                Scenes.Tap(Scenes.CellPoint(enemy, part.Position.X, part.Position.Y));
+            foreach (var cell in ShipCells(BattleController.Instance.Player2)) Tap(cell);
             Host.Run(1.5f);
         }
 
         static void GiveUp()
         {
-            var button = Under<GuiPlayer1Lose>(GameObject.Find("Battle")).GetComponent<Button>();
-            button.OnPointerClick(new PointerEventData(EventSystem.current));
+            Click(Under<GuiPlayer1Lose>(GameObject.Find("Battle")).GetComponent<Button>());
             Host.Run(1.5f);
         }
 
@@ -145,7 +141,7 @@ namespace Game.Tests
             {
                 var button = new GameObject("Button", typeof(RectTransform)).AddComponent<Button>();
                 button.onClick.AddListener(action);
-                button.OnPointerClick(new PointerEventData(EventSystem.current));
+                Click(button);
             }
 
             Assert.Equal(7, PlayGamesHost.Scores["YOUR_SINGLE_LEADERBOARD_ID"]);
