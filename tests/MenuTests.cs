@@ -60,6 +60,7 @@ public class MenuTests : WorldTest
         select.Ico = Add<Image>("Ico", select.gameObject);
         foreach (var (language, flag) in new[] { ("English", en), ("Russian", ru) })
             select.Languages.Add(new GuiSelectLocalization.LanguageSettings { Language = language, Sprite = flag });
+        Application.systemLanguage = SystemLanguage.Unknown; // untranslated: the first phrase's language opens
         Show();
         Assert.Equal(("Play", en), (TextOf(text), select.Ico.sprite));
         Click(select.GetComponent<Button>());

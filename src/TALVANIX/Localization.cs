@@ -14,7 +14,18 @@ namespace TALVANIX
 
 		public string CurrentLanguage
 		{
-			get { return currentLanguage ?? (currentLanguage = PlayerPrefs.GetString("Language", Application.systemLanguage.ToString())); }
+			get { return currentLanguage ?? (currentLanguage = PlayerPrefs.GetString("Language", DefaultLanguage())); }
+		}
+
+		// The system language where a phrase translates it, else the first phrase's first language.
+		private string DefaultLanguage()
+		{
+			var system = Application.systemLanguage.ToString();
+			if (Phrases.Exists(p => p.FindTranslation(system) != null) || Phrases.Count == 0 || Phrases[0].Translations.Count == 0)
+			{
+				return system;
+			}
+			return Phrases[0].Translations[0].Language;
 		}
 
 		public void SetLanguage(string language)

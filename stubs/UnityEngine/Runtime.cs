@@ -49,9 +49,10 @@ namespace UnityEngine
             Time.timeScale = 1f;
             Input.Reset();
             SceneManager.activeScene = "";
+            Application.systemLanguage = SystemLanguage.English;
             Application.persistentDataPath = persistentDataPath ?? Application.persistentDataPath;
             PlayerPrefs.Reload();
-            Random.InitState(0);
+            Random.InitState(System.Random.Shared.Next());
             GooglePlayGames.PlayGamesHost.Reset();
             Purchasing.PurchasingHost.Reset();
             Advertisements.AdvertisementHost.Reset();
