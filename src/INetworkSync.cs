@@ -1,6 +1,3 @@
 public interface INetworkSync
 {
-    string GetTargetID();
-    string Invoke(SBNetMessage message);
-    string Invoke(string json);
 }

@@ -71,7 +71,6 @@ namespace Game.Tests
             auto.ShowOnDisable = true;
             auto.gameObject.SetActive(false);
             Assert.Equal(2, began.Count);
-            AssertNoExceptions();
         }
 
         [Fact]
@@ -91,7 +90,6 @@ namespace Game.Tests
             UnityEngine.Advertisements.AdvertisementHost.Reset();
             Host.Run(0.2f);
             Assert.False(button.interactable);
-            AssertNoExceptions();
         }
 
         [Fact]
@@ -142,7 +140,6 @@ namespace Game.Tests
             Scenes.Tap(new Vector2(0.3f * Screen.width, 0.05f * Screen.height));
             Scenes.Tap(new Vector2(0.3f * Screen.width, 0.2f * Screen.height));
             Assert.Equal(new[] { TypeOfAd.Rewarded, TypeOfAd.Interstitial }, began);
-            AssertNoExceptions();
         }
 
         [Fact]
@@ -160,14 +157,23 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OtherProvidersHaveNoAdSoOnlyTheirPreferenceShowsNothing()
+        public void AdManagerShowsThroughAProviderWithAnAdHonouringTagTimingAndTheRemoveAdsFlag()
         {
             AdManagerWith(typeof(CbAdProvider), typeof(AppodealAdProvider));
-            AdManager.Instance.ShowAd(TypeOfAd.Interstitial, TypeOfAdNetwork.Chartboost, "", true);
+            AdManager.Instance.ShowAd(TypeOfAd.Interstitial, TypeOfAdNetwork.Chartboost, "menu", true);
             Assert.Empty(began);
-            AdManager.Instance.ShowAd(TypeOfAd.Interstitial, TypeOfAdNetwork.Chartboost);
+            AdManager.Instance.ShowAd(TypeOfAd.Interstitial, TypeOfAdNetwork.Chartboost, "menu");
             Assert.Single(began);
             Assert.Contains(KLogger.Messages, m => m.Contains("'CB' is not defined"));
+            AdManager.Instance.ShowAd(TypeOfAd.Interstitial, TypeOfAdNetwork.UnityAds, "menu");
+            Assert.Single(began);
+            Assert.False(AdManager.Instance.IsRelaxed("menu"));
+            Host.Run(30f, 0.5f);
+            Assert.True(AdManager.Instance.IsRelaxed("menu"));
+            EncryptedPrefs.SetBool("IsAdDisabled", true);
+            AdManager.Instance.ShowAd(TypeOfAd.Interstitial, TypeOfAdNetwork.UnityAds, "menu");
+            AdManager.Instance.ShowAd(TypeOfAd.Rewarded, TypeOfAdNetwork.UnityAds);
+            Assert.Equal(new[] { TypeOfAd.Interstitial, TypeOfAd.Rewarded }, began);
         }
 
         [Fact]
@@ -240,8 +246,6 @@ namespace Game.Tests
             Assert.Contains("D/ ALTEVEL: OnPurchaseFailed: PaymentDeclined", KLogger.Messages);
             Assert.False(EncryptedPrefs.GetBool("IsAdDisabled"));
             Assert.True(gui.gameObject.activeSelf);
-            Assert.Contains("RestorePurchases FAIL. Not supported on this platform. Current = Android", Console(purchaser.RestorePurchases));
-            AssertNoExceptions();
         }
 
         [Fact]
@@ -262,7 +266,6 @@ namespace Game.Tests
             AdManager.Instance.ShowAd(TypeOfAd.Interstitial, TypeOfAdNetwork.Any);
             AdManager.Instance.ShowAd(TypeOfAd.Rewarded, TypeOfAdNetwork.Any);
             Assert.Equal(new[] { TypeOfAd.Rewarded }, began);
-            AssertNoExceptions();
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Altevel;
 using Example;
+using GooglePlayGames;
 using TALVANIX;
 using UnityEngine;
 using UnityEngine.UI;
@@ -26,8 +27,13 @@ namespace Game.Tests
         static Cell2D Water(PlayerComponent player) { return player.Field.Cells.Cast<Cell2D>().First(c => c.IsEmpty && !c.IsHitted); }
 
         [Fact]
-        public void SingleBattle_SinkingEveryEnemyShipWinsAndRecordsTheStatistics()
+        public void SingleBattle_SinkingEveryEnemyShipWinsSavesStatAndReportsTheGameJustFinished()
         {
+            EncryptedPrefs.SetBool("IsSinglePlayerStartTutorialWasShown", true);
+            EncryptedPrefs.SetInt("AiDifficulty", (int)TypeOfDifficulty.Hard);
+            EncryptedPrefs.Set("PlayerStatSingle", new PlayerStat { Victories = 4 });
+            PlayerPrefs.SetInt("WinStreakAmount", 4);
+            new GameObject("Menu").AddComponent<GPlayManager>();
             Load(Scenes.Single);
             Assert.All(battle.Player1.Field.Ships, s => Assert.True(s.ShipImage.enabled));
             Assert.All(battle.Player2.Field.Ships, s => Assert.False(s.ShipImage.enabled));
@@ -39,11 +45,14 @@ namespace Game.Tests
             Assert.Null(result);
             Host.Run(1.1f);
             Assert.Equal("GameWon", result);
-            var stat = EncryptedPrefs.Get<PlayerStat>("PlayerStatSingle", null);
-            Assert.Equal(1, stat.Victories);
-            Assert.Equal(20, stat.Hits);
-            Assert.Equal(10, stat.ShipsDestroyed);
-            AssertNoExceptions();
+            var saved = EncryptedPrefs.Get<PlayerStat>("PlayerStatSingle", null);
+            Assert.Equal(new[] { 5, 20, 20, 10, 0 }, new[] { saved.Victories, saved.Shots, saved.Hits, saved.ShipsDestroyed, saved.ShipsLost });
+            Assert.Equal(1, LevelDataTransferer.Peek<PlayerStat>("PlayerStatSingle").Victories);
+            Assert.Equal(5, PlayGamesHost.Scores["YOUR_SINGLE_LEADERBOARD_ID"]);
+            Assert.Subset(PlayGamesHost.Achievements.Keys.ToHashSet(), new[] { "ACHIEVEMENT_ID_SHIPS_MASTER", "ACHIEVEMENT_ID_SHENANDOAH_MASTERS",
+                "ACHIEVEMENT_ID_DEFEATED_WAVERIDER_STRAIT", "ACHIEVEMENT_ID_KILL_FIRST_STRIKE", "ACHIEVEMENT_ID_TRIPLE_KILL" }.ToHashSet());
+            Assert.Equal(5, PlayerPrefs.GetInt("WinStreakAmount"));
+            Assert.Equal(3, RankSystemSpectator.Instance.Anchors);
         }
 
         [Fact]
@@ -57,12 +66,12 @@ namespace Game.Tests
             Assert.Equal(battle.Player1, battle.ActivePlayer);
             var shots = battle.Player1.Field.Cells.Cast<Cell2D>().Where(c => c.IsHitted).ToList();
             Assert.Contains(shots, c => c.ContainmentObj is Miss);
-            AssertNoExceptions();
         }
 
         [Fact]
         public void Hotseat_BothFleetsHiddenPlayersAlternateAndNoStatisticsAreKept()
         {
+            EncryptedPrefs.SetInt("Anchors", 10);
             Load(Scenes.Hotseat);
             Assert.All(battle.Players.SelectMany(p => p.Field.Ships), s => Assert.False(s.ShipImage.enabled));
             Tap(Water(battle.Player2));
@@ -72,7 +81,8 @@ namespace Game.Tests
 
             Assert.Equal("GameLost", result);
             Assert.Null(EncryptedPrefs.Get<PlayerStat>("PlayerStatHotseat", null));
-            AssertNoExceptions();
+            Assert.False(LevelDataTransferer.Contains("PlayerStatHotseat"));
+            Assert.Equal(10, EncryptedPrefs.GetInt("Anchors"));
         }
 
         [Fact]
@@ -174,7 +184,6 @@ namespace Game.Tests
             Assert.Equal(aimText.Red, aimText.GetComponent<Text>().color);
             Tap(Water(battle.Player2));
             Assert.False(hud.transform.Find("Player1Turn").gameObject.activeSelf);
-            AssertNoExceptions();
         }
 
         [Fact]

@@ -1,10 +1,8 @@
-using System.Collections.Generic;
 using System.IO;
 using Altevel;
 using Example;
 using TALVANIX;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -58,60 +56,6 @@ namespace Game.Tests
             Assert.Equal(0, ranks.Anchors);
             ranks.GetBonusAnchors(60);
             Assert.Equal(Rank.Admiral, ranks.PlayerRank);
-        }
-
-        [Fact]
-        public void Localization_ATextFollowsTheLanguageAndGetGivesThePhrase()
-        {
-            var phrase = new LeanPhrase { Name = "VkEnter" };
-            phrase.AddTranslation("English").Text = "Sign in";
-            phrase.AddTranslation("Russian").Text = "Войти";
-            Localization.Instance.Phrases = new List<LeanPhrase> { phrase };
-            var label = new GameObject("Label", typeof(RectTransform));
-            label.SetActive(false);
-            label.AddComponent<LeanLocalizedText>().PhraseName = "VkEnter";
-            label.SetActive(true);
-
-            Assert.Equal("Sign in", label.GetComponent<Text>().text);
-            Localization.Instance.SetLanguage("Russian");
-            Assert.Equal("Войти", label.GetComponent<Text>().text);
-            Assert.Equal("Войти", Localization.Get("VkEnter"));
-            Scenes.Start(DataPath);
-            Assert.Equal("Russian", Localization.Instance.CurrentLanguage);
-        }
-
-        [Fact]
-        public void AdManager_ShowsThroughAProviderHonouringTagTimingAndTheRemoveAdsFlag()
-        {
-            var go = new GameObject("AdManager");
-            var ads = go.AddComponent<AdManager>();
-            ads.ShowTimings.Add(new AdManager.AdTagTiming { Tag = "menu", Interval = 60f });
-            var unity = go.AddComponent<UnityAdProvider>();
-            var shown = new List<TypeOfAd>();
-            unity.AdBegan += (p, type) => shown.Add(type);
-
-            ads.ShowAd(TypeOfAd.Interstitial, TypeOfAdNetwork.Appodeal, "menu", true);
-            Assert.Empty(shown);
-            ads.ShowAd(TypeOfAd.Interstitial, TypeOfAdNetwork.Appodeal, "menu");
-            Assert.Single(shown);
-            ads.ShowAd(TypeOfAd.Interstitial, TypeOfAdNetwork.UnityAds, "menu");
-            Assert.Single(shown);
-            Assert.False(ads.IsRelaxed("menu"));
-            Host.Run(60f, 0.5f);
-            Assert.True(ads.IsRelaxed("menu"));
-
-            EncryptedPrefs.SetBool("IsAdDisabled", true);
-            ads.ShowAd(TypeOfAd.Interstitial, TypeOfAdNetwork.UnityAds, "menu");
-            ads.ShowAd(TypeOfAd.Rewarded, TypeOfAdNetwork.UnityAds);
-            Assert.Equal(new[] { TypeOfAd.Interstitial, TypeOfAd.Rewarded }, shown);
-        }
-
-        [Fact]
-        public void SceneLoader_LoadsTheNamedScene()
-        {
-            new GameObject("Play").AddComponent<GuiSceneLoader>().Load(Scenes.Hotseat);
-            Host.Step();
-            Assert.Equal(TypeOfGame.Hotseat, BattleController.Instance.GameType);
         }
     }
 }

@@ -66,9 +66,12 @@ public class MenuTests : WorldTest
         Click(select.GetComponent<Button>());
         Assert.Equal(("Russian", ru, "Играть", "Играть", "Rank: Play"), (PlayerPrefs.GetString("Language"), select.Ico.sprite, TextOf(text), TextOf(localized), TextOf(formatted)));
         Assert.Equal((fallback, en, voice), (image.GetComponent<Image>().sprite, sprite.GetComponent<SpriteRenderer>().sprite, audio.GetComponent<AudioSource>().clip));
+        Assert.Equal("Играть", Localization.Get("Play"));
         Click(select.GetComponent<Button>());
         Assert.Equal(("Play", en, en), (TextOf(text), select.Ico.sprite, image.GetComponent<Image>().sprite));
-        AssertNoExceptions();
+        Click(select.GetComponent<Button>());
+        Scenes.Start(DataPath);
+        Assert.Equal("Russian", Localization.Instance.CurrentLanguage);
     }
 
     Toggle[] DifficultyMenu()
@@ -111,7 +114,6 @@ public class MenuTests : WorldTest
         Assert.Equal((false, 2), (toggles[0].isOn, EncryptedPrefs.GetInt("AiDifficulty")));
         Scenes.Load(Scenes.Single);
         Assert.Equal(TypeOfDifficulty.Hard, BattleController.Instance.Player2.GetComponent<AiInput>().Difficulty);
-        AssertNoExceptions();
     }
 
     /// Loads a result screen with the tutorial set up on it; gives the tutorial if its popup shows, else null.
@@ -160,7 +162,6 @@ public class MenuTests : WorldTest
         EncryptedPrefs.SetBool("IsMultiplayerTutorialWasShown", true);
         Shown(cabinet).ShowPersonalCabinetTutorial(false);
         Assert.Null(Shown(cabinet));
-        AssertNoExceptions();
     }
 
     (Toggle vibra, InputField name, Text shown, Text started) Settings()
@@ -198,7 +199,6 @@ public class MenuTests : WorldTest
         (vibra, name, shown, started) = Settings();
         Show();
         Assert.Equal((true, "Nemo", "Captain Nemo", "Nemo"), (vibra.isOn, name.text, shown.text, started.text));
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -221,7 +221,6 @@ public class MenuTests : WorldTest
         Press(KeyCode.Escape);
         Host.Step();
         Assert.Equal("1_MainMenu", ActiveScene());
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -235,7 +234,6 @@ public class MenuTests : WorldTest
         popup.SetActive(false);
         Scenes.Tap(Scenes.CellPoint(enemy, 0, 0));
         Assert.True(enemy[0, 0].IsHitted);
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -259,7 +257,6 @@ public class MenuTests : WorldTest
             Host.Step();
             Assert.Equal(!open, field[0, 0].ContainmentObj != null);
         }
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -285,7 +282,6 @@ public class MenuTests : WorldTest
         Host.OpenedUrls.Clear();
         foreach (var button in new[] { games.PreviousButton, games.GameButton, games.NextButton, games.NextButton, games.GameButton }) Click(button);
         Assert.Equal(new[] { Store + "developer?id=" + Application.companyName, Store + "details?id=com.example.two" }, Host.OpenedUrls);
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -300,10 +296,10 @@ public class MenuTests : WorldTest
         Show();
         Host.Run(6f);
         foreach (var c in new Component[] { button, timed, toggle, toggle }) Click((IPointerClickHandler)c.GetComponent<Selectable>());
-        Assert.Equal(new[] { "session start: " + Application.productName + " " + Application.version + " (" + Application.bundleIdentifier + ")",
-            "event: Menu / Shown /  / 0", "screen: MainMenu", "session start:   ()", "event: Menu / Play / Single / 1",
-            "event: Menu / Wait / 5 / 0", "event: Settings / SoundOn /  / 0" }, GoogleAnalyticsHost.Hits);
-        AssertNoExceptions();
+        Assert.Equal(new[] { new object[] { "StartSession", Application.productName, Application.version, Application.bundleIdentifier },
+            new object[] { "LogEvent", "Menu", "Shown", "", 0L }, new object[] { "LogScreen", "MainMenu" }, new object[] { "StartSession", null, null, null },
+            new object[] { "LogEvent", "Menu", "Play", "Single", 1L }, new object[] { "LogEvent", "Menu", "Wait", "5", 0L },
+            new object[] { "LogEvent", "Settings", "SoundOn", "", 0L } }, GoogleAnalyticsHost.Hits);
     }
 
     [Fact]
@@ -327,7 +323,6 @@ public class MenuTests : WorldTest
         Click(loader.GetComponent<Button>());
         Host.Step();
         Assert.Equal((Scenes.Single, true, false, 30), (ActiveScene(), (bool)kept, (bool)copy, Application.targetFrameRate));
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -352,7 +347,6 @@ public class MenuTests : WorldTest
         navigator.DontSkipButton = true;
         Press(KeyCode.Tab);
         Assert.Equal((form[3], 1), (events.currentSelectedGameObject, clicks));
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -377,6 +371,5 @@ public class MenuTests : WorldTest
         Click(clicks);
         clicks.OnPointerClick(new PointerEventData(null) { button = PointerEventData.InputButton.Right });
         Assert.Equal("LR", clicked);
-        AssertNoExceptions();
     }
 }

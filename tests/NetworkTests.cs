@@ -81,7 +81,6 @@ public class NetworkTests : WorldTest
         gui.CreateWithInvitationScreen();
         Assert.Equal("created left created ", seen);
         Assert.Contains("Waiting room", PlayGamesHost.Shown);
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -122,7 +121,6 @@ public class NetworkTests : WorldTest
         Host.Step();
         Assert.Equal("Sailor", LevelDataTransferer.Peek<string>("OpponentRank"));
         Assert.True(rank == null);
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -162,7 +160,6 @@ public class NetworkTests : WorldTest
         Assert.Equal(Scenes.Network, Scene);
         Assert.Equal(layout, PlayerComponent.Player2.Field.GetShipData());
         Assert.Equal(layout, PlayerComponent.Player1.Field.GetShipData());
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -174,7 +171,6 @@ public class NetworkTests : WorldTest
         Assert.Equal(new object[] { "NetInputReceiver", "NotifyShoot", 4, 5 }, new object[] { shot.Target, shot.Method, shot.Params0, shot.Params1 });
         Deliver(new SBNetMessage<int, int>("NetInputReceiver", "NotifyShoot", 2, 3));
         Assert.True(battle.Player1.Field[2, 3].IsHitted);
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -189,7 +185,6 @@ public class NetworkTests : WorldTest
         Host.Run(4f);
         Assert.Empty(battle.Player2.GetAlivedShips());
         Assert.Equal("won", result);
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -199,7 +194,6 @@ public class NetworkTests : WorldTest
         Deliver(new SBNetMessage<int, int>("NetInputReceiver", "NotifyShoot", 10, 3));
         Deliver(new SBNetMessage<int, int>("SBNetPlacingManager", "NotifyShoot", 1, 1));
         Assert.False(Hit(battle.Player1));
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -213,7 +207,6 @@ public class NetworkTests : WorldTest
         Host.Run(1.1f);
         Assert.True(left > 0);
         Assert.Equal("won", result);
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -226,7 +219,6 @@ public class NetworkTests : WorldTest
         Assert.Same(battle.Player2.GetComponent<AiInput>(), battle.Player2.Input);
         Host.Run(6f);
         Assert.True(Hit(battle.Player1));
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -240,7 +232,6 @@ public class NetworkTests : WorldTest
         Host.Run(21.2f);
         Assert.Empty(battle.Player1.GetAlivedShips());
         Assert.Equal("lost", result);
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -249,7 +240,6 @@ public class NetworkTests : WorldTest
         var battle = Battle();
         Host.Pause(true);
         Assert.Empty(battle.Player1.GetAlivedShips());
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -261,7 +251,6 @@ public class NetworkTests : WorldTest
         Scenes.Load(Scenes.Single);
         Assert.Equal(1, left);
         Assert.Empty(Net.RtClient.GetConnectedParticipants());
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -274,7 +263,6 @@ public class NetworkTests : WorldTest
         Host.Run(12f, 0.5f);
         Assert.Equal(loader.FakeSceneName, Scene);
         Assert.Empty(Net.RtClient.GetConnectedParticipants());
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -292,7 +280,6 @@ public class NetworkTests : WorldTest
         Assert.True(fake.NotReady.activeSelf && !fake.Ready.activeSelf);
         Host.Run(6.1f);
         Assert.Equal(Scenes.NetworkFake, Scene);
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -308,7 +295,6 @@ public class NetworkTests : WorldTest
         Assert.Contains(LevelDataTransferer.Peek<string>("OpponentName"), new[] { "Jack", "Nick" });
         Assert.True(IsRank("OpponentRank") && ai.ThinkingTime.Min == 7f);
         Assert.Contains(ai.Difficulty, new[] { TypeOfDifficulty.Hard, TypeOfDifficulty.Normal });
-        AssertNoExceptions();
     }
 
     [Fact]
@@ -328,6 +314,5 @@ public class NetworkTests : WorldTest
         Assert.Equal("Jack", LevelDataTransferer.Peek<string>("OpponentName"));
         Click(toggles[1]);
         Assert.Equal("Nick", LevelDataTransferer.Peek<string>("OpponentName"));
-        AssertNoExceptions();
     }
 }

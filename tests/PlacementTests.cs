@@ -108,7 +108,6 @@ namespace Game.Tests
             Assert.True(fight.interactable);
             Assert.Equal(Expected(), field.GetShipData());
             Assert.Equal(Expected(), Saved(TypeOfOwnership.Player1));
-            AssertNoExceptions();
         }
 
         [Fact]
@@ -126,7 +125,6 @@ namespace Game.Tests
             Host.Step();
             Host.Step();
             Assert.Equal(expected, PlayerComponent.Player1.Field.GetShipData());
-            AssertNoExceptions();
         }
 
         [Fact]
@@ -145,7 +143,6 @@ namespace Game.Tests
             Assert.Equal("3", counters[1].text);
             Assert.True(field[1, 1].IsEmpty);
             Assert.DoesNotContain(marks, m => m.gameObject.activeSelf);
-            AssertNoExceptions();
         }
 
         [Fact]
@@ -161,7 +158,6 @@ namespace Game.Tests
             Drag(Cell(6, 5), Cell(3, 8));
             Assert.Equal(Data(2, 3, 8, true), ship.ToData());
             Assert.True(field[5, 5].IsEmpty && field[6, 5].IsEmpty);
-            AssertNoExceptions();
         }
 
         [Fact]
@@ -178,7 +174,6 @@ namespace Game.Tests
             Assert.Equal("0000", Counters());
             Assert.True(fight.interactable);
             Assert.Equal(field.GetShipData(), Saved(TypeOfOwnership.Player1));
-            AssertNoExceptions();
         }
 
         Button ready, quick, play;
@@ -226,7 +221,6 @@ namespace Game.Tests
             Host.Step();
             Assert.Equal(Expected(), PlayerComponent.Player1.Field.GetShipData());
             Assert.Equal(second, PlayerComponent.Player2.Field.GetShipData());
-            AssertNoExceptions();
         }
 
         [Fact]
@@ -251,7 +245,6 @@ namespace Game.Tests
             Assert.Equal(Scenes.Hotseat, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.Equal(first, PlayerComponent.Player1.Field.GetShipData());
             Assert.Equal(second, PlayerComponent.Player2.Field.GetShipData());
-            AssertNoExceptions();
         }
     }
 }

@@ -53,28 +53,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SingleWin_SavesStatAndReportsTheGameJustFinished()
-        {
-            EncryptedPrefs.SetBool("IsSinglePlayerStartTutorialWasShown", true);
-            EncryptedPrefs.SetInt("AiDifficulty", (int)TypeOfDifficulty.Hard);
-            EncryptedPrefs.Set("PlayerStatSingle", new PlayerStat { Victories = 4 });
-            PlayerPrefs.SetInt("WinStreakAmount", 4);
-            SignInFromMenu();
-            Scenes.Load(Scenes.Single);
-            SinkAllEnemyShips();
-
-            var saved = Saved(TypeOfGame.Single);
-            Assert.Equal(new[] { 5, 20, 20, 10, 0 }, new[] { saved.Victories, saved.Shots, saved.Hits, saved.ShipsDestroyed, saved.ShipsLost });
-            Assert.Equal(1, LevelDataTransferer.Peek<PlayerStat>("PlayerStatSingle").Victories);
-            Assert.Equal(5, PlayGamesHost.Scores["YOUR_SINGLE_LEADERBOARD_ID"]);
-            Assert.Subset(PlayGamesHost.Achievements.Keys.ToHashSet(), new[] { "ACHIEVEMENT_ID_SHIPS_MASTER", "ACHIEVEMENT_ID_SHENANDOAH_MASTERS",
-                "ACHIEVEMENT_ID_DEFEATED_WAVERIDER_STRAIT", "ACHIEVEMENT_ID_KILL_FIRST_STRIKE", "ACHIEVEMENT_ID_TRIPLE_KILL" }.ToHashSet());
-            Assert.Equal(5, PlayerPrefs.GetInt("WinStreakAmount"));
-            Assert.Equal(3, RankSystemSpectator.Instance.Anchors);
-            AssertNoExceptions();
-        }
-
-        [Fact]
         public void SingleLoss_CountsEachLostShipOnceAndDropsRank()
         {
             EncryptedPrefs.SetInt("Anchors", 10);
@@ -87,19 +65,6 @@ namespace Game.Tests
             Assert.Equal(0, PlayerPrefs.GetInt("WinStreakAmount"));
             Assert.Equal(9, EncryptedPrefs.GetInt("Anchors"));
             Assert.Equal(Rank.CabinBoy, RankSystemSpectator.Instance.PlayerRank);
-            AssertNoExceptions();
-        }
-
-        [Fact]
-        public void Hotseat_RecordsNoStatOrRank()
-        {
-            Scenes.Load(Scenes.Hotseat);
-            GiveUp();
-
-            Assert.Null(Saved(TypeOfGame.Hotseat));
-            Assert.False(LevelDataTransferer.Contains("PlayerStatHotseat"));
-            Assert.Equal(0, EncryptedPrefs.GetInt("Anchors"));
-            AssertNoExceptions();
         }
 
         [Fact]
@@ -116,7 +81,6 @@ namespace Game.Tests
             Assert.Equal(8, EncryptedPrefs.GetInt("Anchors"));
             Assert.Contains("ACHIEVEMENT_ID_ROOKY", PlayGamesHost.Achievements.Keys);
             Assert.Equal(1, PlayGamesHost.Scores["YOUR_MULTI_LEADERBOARD_ID"]);
-            AssertNoExceptions();
         }
 
         [Fact]

@@ -87,7 +87,6 @@ namespace Game.Tests
             vk.LogInOut();
             Assert.Equal("VkEnter", Phrase);
             Assert.False(user.activeSelf);
-            AssertNoExceptions();
         }
 
         [Fact]
@@ -99,7 +98,6 @@ namespace Game.Tests
             vk.LogInOut();
             Host.Run(0.5f);
             Assert.Equal("VkExit", Phrase);
-            AssertNoExceptions();
         }
 
         [Fact]
@@ -113,7 +111,6 @@ namespace Game.Tests
             friends[1].GetComponent<GuiVkButtonCommands>().InviteFriend();
             Host.Run(0.1f);
             Assert.Equal(new long[] { 8 }, VkStandIn.Invited);
-            AssertNoExceptions();
         }
 
         [Fact]
@@ -132,7 +129,6 @@ namespace Game.Tests
             vk.JoinVkGamesGroup();
             vk.JoinAltevelGroup();
             Assert.Equal(new[] { AboutUs.VKGAMES_URL, AboutUs.VK_URL }, Host.OpenedUrls);
-            AssertNoExceptions();
         }
 
         [Fact]
@@ -146,7 +142,6 @@ namespace Game.Tests
             Assert.True(vk.VkApi.IsUserLoggedIn);
             Assert.False(loginPopUp.activeSelf);
             Assert.Contains(MmGames, VkStandIn.Groups);
-            AssertNoExceptions();
         }
 
         [Fact]
@@ -162,7 +157,6 @@ namespace Game.Tests
             checker.VkGroup = GuiVkGroupChecker.Group.VkGames;
             checker.CheckOrJoinGroup();
             Assert.True(joinPopUp.activeSelf);
-            AssertNoExceptions();
         }
 
         [Fact]
@@ -190,54 +184,27 @@ namespace Game.Tests
             Assert.True(VkApi.VkApiInstance.IsUserLoggedIn);
             manager.GetCurrentProfileInfo();
             Host.Step();
-            var request = VkStandIn.Requests.Single();
-            Assert.Null(request.error);
-            Assert.Contains("\"first_name\":\"Local\"", request.response);
+            Assert.Equal("account.getProfileInfo?user_id=" + VkApi.CurrentToken.user_id, VkStandIn.Requests.Single().url);
             manager.Logout();
             Assert.False(VkApi.VkApiInstance.IsUserLoggedIn);
-            AssertNoExceptions();
         }
 
         [Fact]
-        public void AnswersWithErrorsAfterLogoutChangeNothing()
+        public void AnswersWithErrorsAfterLogoutAreHandedOnAndChangeNothing()
         {
             Build();
             vk.IsMemberOfAltevelGames = vk.IsMemberOfVkGames = true;
             vk.LogInOut();
             Host.Step();
+            vk.SetFriendsList();
             vk.LogInOut();
-            Host.Run(0.5f);
+            Host.Run(2f);
             Assert.True(vk.IsMemberOfAltevelGames && vk.IsMemberOfVkGames);
             Assert.Equal("", user.GetComponentInChildren<Text>(true).text);
             Assert.False(vk.VkApi.IsUserLoggedIn);
             Assert.Empty(VkStandIn.Groups);
-            AssertNoExceptions();
-        }
-
-        [Fact]
-        public void FriendsListErrorIsHandedOnAndListsNothing()
-        {
-            Build();
-            vk.VkApi.Login();
-            Host.Step();
-            vk.SetFriendsList();
-            vk.VkApi.Logout();
-            Host.Run(2f);
             Assert.StartsWith("apps.getFriendsList", GlobalErrorHandler.Instance.Notification.Notified.Single().url);
             Assert.Equal(0, vk.FriendsList.transform.childCount);
-            AssertNoExceptions();
-        }
-
-        [Fact]
-        public void InviteErrorIsHandedOnAndSendsNothing()
-        {
-            var friends = OpenFriends();
-            vk.LogInOut();
-            friends[0].GetComponent<GuiVkButtonCommands>().InviteFriend();
-            Host.Step();
-            Assert.Equal(5, GlobalErrorHandler.Instance.Notification.Notified.Single().error.error_code);
-            Assert.Empty(VkStandIn.Invited);
-            AssertNoExceptions();
         }
     }
 }

@@ -22,10 +22,13 @@ namespace Game.Tests
             Scenes.Start(DataPath);
         }
 
+        /// Fails the test on any exception that the game's messages or coroutines raised and the stand-in logged.
         public virtual void Dispose()
         {
+            var logged = Host.Exceptions.ToList();
             Host.Reset();
             if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+            Assert.Empty(logged);
         }
 
         /// A left click on a button, toggle or other click handler, as the event system delivers it.
@@ -43,12 +46,6 @@ namespace Game.Tests
         protected static List<Cell2D> ShipCells(PlayerComponent player)
         {
             return player.Field.Ships.SelectMany(s => s.GetShipCells()).ToList();
-        }
-
-        /// Fails the test on any exception that the game's messages or coroutines raised and the stand-in logged.
-        protected static void AssertNoExceptions()
-        {
-            Assert.Empty(Host.Exceptions);
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Google Analytics plugin for Unity (GoogleAnalyticsV3): a plain component that logs each hit, and
-// GoogleAnalyticsHost, a host-only record of the hits (not plugin API). Not Google's code.
+// GoogleAnalyticsHost, a host-only record of each call with what the game handed it (not plugin API). Not Google's code.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,19 +9,19 @@ public class GoogleAnalyticsV3 : MonoBehaviour
     public string bundleVersion;
     public string productName;
 
-    public void StartSession() { Hit("session start: " + productName + " " + bundleVersion + " (" + bundleIdentifier + ")"); }
-    public void LogScreen(string title) { Hit("screen: " + title); }
-    public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value) { Hit("event: " + eventCategory + " / " + eventAction + " / " + eventLabel + " / " + value); }
+    public void StartSession() { Hit("StartSession", productName, bundleVersion, bundleIdentifier); }
+    public void LogScreen(string title) { Hit("LogScreen", title); }
+    public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value) { Hit("LogEvent", eventCategory, eventAction, eventLabel, value); }
 
-    void Hit(string hit)
+    void Hit(params object[] hit)
     {
-        Debug.Log("GA hit " + hit);
+        Debug.Log("GA hit " + string.Join(" / ", hit));
         GoogleAnalyticsHost.Hits.Add(hit);
     }
 }
 
 public static class GoogleAnalyticsHost
 {
-    public static readonly List<string> Hits = new List<string>();
+    public static readonly List<object[]> Hits = new List<object[]>();
     public static void Reset() { Hits.Clear(); }
 }
