@@ -27,7 +27,6 @@ namespace UnityEngine
         internal static string pendingScene;
         public static readonly List<Exception> Exceptions = new List<Exception>();
         public static readonly List<string> OpenedUrls = new List<string>();
-        public static bool QuitRequested { get; internal set; }
         public static int Vibrations { get; internal set; }
 
         /// Destroys the whole world and forgets scenes, assets, time, input and the loaded PlayerPrefs.
@@ -43,7 +42,6 @@ namespace UnityEngine
             pendingScene = null;
             Exceptions.Clear();
             OpenedUrls.Clear();
-            QuitRequested = false;
             Vibrations = 0;
             Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = realtime = 0f;
             Time.timeScale = 1f;

@@ -17,10 +17,8 @@ namespace UnityEngine
         public static bool isDebugBuild { get { return true; } }
         public static bool developerConsoleVisible { get; set; }
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogException(Exception e)
         {
             Host.Exceptions.Add(e);
@@ -28,7 +26,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11 }
+    public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
     public enum SystemLanguage { English = 10, Russian = 30, Unknown = 42 }
 
     public static class Application
@@ -45,12 +43,10 @@ namespace UnityEngine
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-standin-data");
         public static void OpenURL(string url) { Host.OpenedUrls.Add(url); Debug.Log("OpenURL: " + url); }
-        public static void Quit() { Host.QuitRequested = true; Debug.Log("Application.Quit"); }
     }
 
     public static class Resources
     {
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path, Type type)
         {
@@ -196,8 +192,6 @@ namespace UnityEngine
             names.AddRange(new[] { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" });
         }
         public int value;
-        public static implicit operator int(LayerMask m) { return m.value; }
-        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
         public static int NameToLayer(string layerName)
         {
             if (names.Count == 0) Reset();
@@ -210,7 +204,6 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static Collider2D OverlapPoint(Vector2 point) { return OverlapPoint(point, -1); }
         public static Collider2D OverlapPoint(Vector2 point, int layerMask)
         {
             return World.ActiveComponents().OfType<Collider2D>()
@@ -292,22 +285,18 @@ namespace UnityEngine
         public void DestroyPing() { }
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         public WWW(string url) { this.url = url; Debug.Log("WWW: " + url); }
         public string url { get; }
-        public bool isDone { get { return true; } }
-        public string error { get { return null; } }
         public Texture2D texture { get { return new Texture2D(1, 1); } }
         public override bool keepWaiting { get { return false; } }
-        public void Dispose() { }
     }
 
     public class AndroidJavaObject : IDisposable
     {
         protected readonly string className;
         public AndroidJavaObject(string className) { this.className = className; }
-        public void Call(string method, params object[] args) { Debug.Log("Java " + className + "." + method); }
         public T Call<T>(string method, params object[] args) { Debug.Log("Java " + className + "." + method); return default(T); }
         public T GetStatic<T>(string field)
         {
