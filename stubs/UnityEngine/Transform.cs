@@ -102,7 +102,6 @@ namespace UnityEngine
             local = Quaternion.Inverse(m_LocalRotation) * local;
             return new Vector3(local.x / m_LocalScale.x, local.y / m_LocalScale.y, m_LocalScale.z == 0 ? 0 : local.z / m_LocalScale.z);
         }
-        public void Rotate(Vector3 eulers) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers); }
         public void Rotate(Vector3 axis, float angle) { m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis); }
     }
 
