@@ -14,14 +14,13 @@ namespace UnityEngine
     public abstract class PropertyAttribute : Attribute { }
     public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
     public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-    public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
+    public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute(int minLines, int maxLines) { } }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0, m_Type1, m_Type2;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
 
     public class AudioClip : Object { }
@@ -58,18 +57,16 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
-        public Material material;
         public bool receiveShadows = true;
         public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
     }
-    public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
+    public class SpriteRenderer : Renderer { public Sprite sprite; }
     public class MeshRenderer : Renderer
     {
         public Rendering.LightProbeUsage lightProbeUsage = Rendering.LightProbeUsage.BlendProbes;
         public Rendering.ReflectionProbeUsage reflectionProbeUsage = Rendering.ReflectionProbeUsage.BlendProbes;
     }
-    public enum HideFlags { None = 0, HideInHierarchy = 1 }
+    public enum HideFlags { HideInHierarchy = 1 }
     public class Mesh : Object
     {
         public Vector3[] vertices = new Vector3[0];
@@ -88,15 +85,14 @@ namespace UnityEngine
         public void SetColor(string name, Color value) { }
         public void SetBuffer(string name, ComputeBuffer buffer) { }
     }
-    public sealed class ComputeBuffer : IDisposable
+    public sealed class ComputeBuffer
     {
         public ComputeBuffer(int count, int stride) { if (count <= 0) throw new ArgumentException("ComputeBuffer count must be positive"); this.count = count; }
         public int count { get; }
         public void SetData(Array data) { }
         public void Release() { }
-        public void Dispose() { }
     }
-    public enum MeshTopology { Triangles = 0, Lines = 3, LineStrip = 4, Points = 5 }
+    public enum MeshTopology { LineStrip = 4 }
     public static class Graphics
     {
         public static void DrawProcedural(MeshTopology topology, int vertexCount, int instanceCount = 1) { }
@@ -106,7 +102,6 @@ namespace UnityEngine
     {
         public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
         public static Camera current { get { return main; } }
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public float aspect { get { return (float)Screen.width / Screen.height; } }
         public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
