@@ -7,7 +7,6 @@ namespace UnityEngine
     [Serializable]
     public struct Keyframe
     {
-        public Keyframe(float time, float value) : this() { this.time = time; this.value = value; }
         public float time { get; set; }
         public float value { get; set; }
         public float inTangent { get; set; }
@@ -19,8 +18,6 @@ namespace UnityEngine
     public class AnimationCurve
     {
         readonly List<Keyframe> list = new List<Keyframe>();
-
-        public AnimationCurve(params Keyframe[] keys) { list.AddRange(keys); Sort(); }
 
         public Keyframe[] keys { get { return list.ToArray(); } }
         public int length { get { return list.Count; } }
