@@ -27,7 +27,6 @@ namespace UnityEngine
         internal static string pendingScene;
         public static readonly List<Exception> Exceptions = new List<Exception>();
         public static readonly List<string> OpenedUrls = new List<string>();
-        public static bool QuitRequested { get; internal set; }
         public static int Vibrations { get; internal set; }
 
         /// Destroys the whole world and forgets scenes, assets, time, input and the loaded PlayerPrefs.
@@ -43,7 +42,6 @@ namespace UnityEngine
             pendingScene = null;
             Exceptions.Clear();
             OpenedUrls.Clear();
-            QuitRequested = false;
             Vibrations = 0;
             Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = realtime = 0f;
             Time.timeScale = 1f;
@@ -111,12 +109,9 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
     }
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
@@ -207,7 +202,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, KeypadEnter = 271, RightShift = 303, LeftShift = 304, Mouse0 = 323 }
+    public enum KeyCode { Tab = 9, Return = 13, Escape = 27, KeypadEnter = 271, LeftShift = 304 }
 
     public static class Input
     {
