@@ -104,8 +104,6 @@ namespace GooglePlayGames
 
         public sealed class SentMessage
         {
-            public bool Reliable;
-            public string To;
             public byte[] Data;
             public string Text { get { return Encoding.ASCII.GetString(Data); } }
         }

@@ -77,17 +77,17 @@ namespace GooglePlayGames
         }
 
         public void ShowWaitingRoomUI() { PlayGamesPlatform.Show("Waiting room"); }
-        public void SendMessageToAll(bool reliable, byte[] data) { Send(reliable, null, data); }
-        public void SendMessage(bool reliable, string participantId, byte[] data) { Send(reliable, participantId, data); }
+        public void SendMessageToAll(bool reliable, byte[] data) { Send(null, data); }
+        public void SendMessage(bool reliable, string participantId, byte[] data) { Send(participantId, data); }
 
-        void Send(bool reliable, string to, byte[] data)
+        void Send(string to, byte[] data)
         {
             if (!connected.Any(p => p != self && (to == null || p.ParticipantId == to)))
             {
                 Debug.Log("PlayGames: no recipient connected, message dropped");
                 return;
             }
-            PlayGamesHost.Outbox.Add(new PlayGamesHost.SentMessage { Reliable = reliable, To = to, Data = data });
+            PlayGamesHost.Outbox.Add(new PlayGamesHost.SentMessage { Data = data });
         }
 
         public List<Participant> GetConnectedParticipants() { return new List<Participant>(connected); }

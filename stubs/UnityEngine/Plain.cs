@@ -19,7 +19,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
     }
 
@@ -50,9 +50,7 @@ namespace UnityEngine
     }
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) { return new Sprite { texture = texture, rect = rect }; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) { return new Sprite(); }
     }
 
     public class Renderer : Component
@@ -79,16 +77,14 @@ namespace UnityEngine
     }
     public class Material : Object
     {
-        public Shader shader;
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
         public bool SetPass(int pass) { return true; }
         public void SetColor(string name, Color value) { }
         public void SetBuffer(string name, ComputeBuffer buffer) { }
     }
     public sealed class ComputeBuffer
     {
-        public ComputeBuffer(int count, int stride) { if (count <= 0) throw new ArgumentException("ComputeBuffer count must be positive"); this.count = count; }
-        public int count { get; }
+        public ComputeBuffer(int count, int stride) { if (count <= 0) throw new ArgumentException("ComputeBuffer count must be positive"); }
         public void SetData(Array data) { }
         public void Release() { }
     }

@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get { return Host.realtime; } }
         public static float timeScale { get; set; } = 1f;
     }
@@ -43,7 +42,7 @@ namespace UnityEngine
             Exceptions.Clear();
             OpenedUrls.Clear();
             Vibrations = 0;
-            Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = realtime = 0f;
+            Time.time = Time.unscaledTime = Time.deltaTime = realtime = 0f;
             Time.timeScale = 1f;
             Input.Reset();
             SceneManager.activeScene = "";
@@ -78,7 +77,6 @@ namespace UnityEngine
         {
             Input.NextFrame();
             realtime += dt;
-            Time.unscaledDeltaTime = dt;
             Time.unscaledTime += dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;

@@ -287,8 +287,7 @@ namespace UnityEngine
 
     public class WWW : CustomYieldInstruction
     {
-        public WWW(string url) { this.url = url; Debug.Log("WWW: " + url); }
-        public string url { get; }
+        public WWW(string url) { Debug.Log("WWW: " + url); }
         public Texture2D texture { get { return new Texture2D(1, 1); } }
         public override bool keepWaiting { get { return false; } }
     }
