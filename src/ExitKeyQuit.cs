@@ -71,13 +71,17 @@ public class ExitKeyQuit : Singleton<ExitKeyQuit>
         // объект, каждый из которых может привести к закрытию окна по этой кнопке
         var buttons = obj.GetComponentsInChildren<Button>();
         // A child button named ButtonClose is preferred so its own close logic runs; without one
-        // the popup is just deactivated and stays on the stack.
+        // the popup is deactivated and taken off the stack, unless its PopupHelper already did.
         var button = buttons.FirstOrDefault (x => x.gameObject.name == BUTTON_CLOSE_NAME);
         if (button != null) {
             button.onClick.Invoke ();
         }
         else
+        {
             obj.SetActive(false);
+            if (ShowedPopups.Count > 0 && ShowedPopups.Peek() == obj)
+                ShowedPopups.Pop();
+        }
     }
 
     // убрать текущее окно не сразу

@@ -15,7 +15,7 @@ public class GuiFakeAiRank : MonoBehaviour
         // Stored as the enum name string.
         LevelDataTransferer.Push("OpponentRank", rank.ToString());
 
-        Debug.Log("OpponentRank: " + LevelDataTransferer.Peek<string>(rank + "Rank"));
+        Debug.Log("OpponentRank: " + LevelDataTransferer.Peek<string>("OpponentRank"));
     }
 
     void Update()

@@ -30,13 +30,14 @@ public class GuiGAv3ButtonTimeLog : GuiGAv3LogEvent {
 
 	private void LogTime() {
 		var deltaTime = Time.unscaledTime - startTime;
-		// Durations beyond the last threshold report the last threshold.
+		// Durations beyond the last threshold report the last threshold, those before the first
+		// report the first.
 		var result = TimeRanges[TimeRanges.Count - 1];
 
 		for (int i = 0; i < TimeRanges.Count; i++) {
 			var range = TimeRanges[i];
 			if (deltaTime < range) {
-				result = TimeRanges[i - 1];
+				result = TimeRanges[i > 0 ? i - 1 : 0];
 				break;
 			}
 		}

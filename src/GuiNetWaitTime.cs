@@ -8,12 +8,14 @@ using TALVANIX;
 /// </summary>
 [RequireComponent(typeof(Text))]
 public class GuiNetWaitTime : MonoBehaviour {
+	private Coroutine lifecicle;
+
 	private void OnEnable() {
-		StartCoroutine(Lifecicle());
+		lifecicle = StartCoroutine(Lifecicle());
 	}
 
 	private void OnDisable() {
-		StopCoroutine(Lifecicle());
+		StopCoroutine(lifecicle);
 	}
 
 	private IEnumerator Lifecicle() {

@@ -11,14 +11,16 @@ public class GuiRateOrMoreGames : Altevel.GuiAdBase
     public GameObject NoAdObject;
     public GameObject TurnOffAddsObject;
 
+    private Coroutine adCheckCoroutine;
+
     void OnEnable()
     {
-        StartCoroutine(AdCheckCoroutine());
+        adCheckCoroutine = StartCoroutine(AdCheckCoroutine());
     }
 
     void OnDisable()
     {
-        StopCoroutine(AdCheckCoroutine());
+        StopCoroutine(adCheckCoroutine);
     }
 
     private IEnumerator AdCheckCoroutine()

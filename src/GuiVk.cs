@@ -49,6 +49,11 @@ public class GuiVk : MonoBehaviour
 	/// reuses the existing entries until the next login.
 	/// </summary>
 	private bool isFriendsNeedToBeUpdate = true;
+	/// <summary>
+	/// Set on every login and cleared once the membership check has tried the joins, so a join
+	/// that does not take effect is not repeated.
+	/// </summary>
+	private bool isGroupsJoinNeeded = true;
 	private static Func<object, VKUser> vc;
 
 	public void Awake()
@@ -92,6 +97,7 @@ public class GuiVk : MonoBehaviour
 		this.LogTextButton.GetComponent<LeanLocalizedText>().PhraseName = "VkExit";
 		this.LogTextButton.GetComponent<LeanLocalizedText>().UpdateLocalization();
 
+		this.isGroupsJoinNeeded = true;
 		// Both membership flags keep their previous values until these asynchronous checks return.
 		this.IsMemberOfAltevelGroup();
 		this.IsMemberOfVkGamesGroup();
@@ -414,10 +420,11 @@ public class GuiVk : MonoBehaviour
 
 		this.IsMemberOfAltevelGames = data.Values.FirstOrDefault().ToString() == "1";
 
-		// A non-member triggers joins to this group and to 120296177. Each join callback then
-		// repeats both membership checks.
-		if (this.IsMemberOfAltevelGames == false)
+		// A non-member triggers joins to this group and to 120296177, once per login. Each join
+		// callback then repeats both membership checks.
+		if (this.IsMemberOfAltevelGames == false && this.isGroupsJoinNeeded)
 		{
+			this.isGroupsJoinNeeded = false;
 			JoinAltevelGroup();
 			JoinMmGamesGroup();
 		}

@@ -18,7 +18,10 @@ public class NetPlayerSkipTurnKiller : MonoBehaviour
 
     public void OnApplicationPause(bool pause)
     {
-        Die();
+        if (pause)
+        {
+            Die();
+        }
     }
 
     private void Instance_TimeElapsed(BattleController arg1, PlayerComponent arg2)

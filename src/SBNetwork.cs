@@ -49,8 +49,8 @@ public class SBNetwork : Singleton<SBNetwork>, RealTimeMultiplayerListener {
     }
 
     public void Abort(){
-        KLogger.Log("Automatch");
-        RtClient.CreateQuickGame(MaxOpponents, MinOpponents, GameVariant, this);
+        KLogger.Log("Abort");
+        RtClient.LeaveRoom();
     }
 
     public void ShowWaitingRoomUI(){

@@ -51,11 +51,11 @@ public class TabNavigator : MonoBehaviour
             var button = next.GetComponent<Button>();
             if (button != null)
             {
-                // By default a button target is stepped over to the one below it; only one button
-                // is skipped and the new target is not checked again.
+                // By default a button target is stepped over to the next one in the same direction;
+                // only one button is skipped and the new target is not checked again.
                 if (DontSkipButton == false)
                 {
-                    next = button.FindSelectableOnDown();
+                    next = Input.GetKey(KeyCode.LeftShift) ? button.FindSelectableOnUp() : button.FindSelectableOnDown();
                     if (next == null)
                     {
                         return;

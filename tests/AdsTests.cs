@@ -90,6 +90,11 @@ namespace Game.Tests
             UnityEngine.Advertisements.AdvertisementHost.Reset();
             Host.Run(0.2f);
             Assert.False(button.interactable);
+            (manual.IsInteractionManaged, button.interactable) = (false, true);
+            manual.gameObject.SetActive(false);
+            manual.gameObject.SetActive(true);
+            Host.Run(0.2f);
+            Assert.True(button.interactable);
         }
 
         [Fact]

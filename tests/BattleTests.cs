@@ -69,6 +69,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SingleBattle_ATurnBegunAgainReplacesTheComputersPendingShot()
+        {
+            Load(Scenes.Single);
+            battle.Player2.GetComponent<AiInput>().ThinkingTime = new RangeF(1f, 1f);
+            int shots = 0;
+            battle.Player2.ShootingBegin += (p, c) => shots++;
+            Tap(Water(battle.Player2));
+            Host.Run(0.5f);
+            battle.SwitchTurnTo(battle.Player2);
+            Host.Run(1f);
+            Assert.Equal(0, shots);
+            Host.Run(0.5f);
+            Assert.Equal(1, shots);
+        }
+
+        [Fact]
         public void Hotseat_BothFleetsHiddenPlayersAlternateAndNoStatisticsAreKept()
         {
             EncryptedPrefs.SetInt("Anchors", 10);

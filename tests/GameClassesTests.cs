@@ -31,6 +31,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Cells_CentreIsTheirPositionAndAnOccupiedTargetLeavesAPartOnItsCell()
+        {
+            Scenes.Load(Scenes.Single);
+            var field = BattleController.Instance.Player1.Field;
+            var corners = field[3, 4].GetCorners();
+            Assert.Equal((corners[0] + corners[2]) / 2f, Cell2D.GetWorldSpaceCenterPosition(field[3, 4]));
+            var part = field.Ships[0].Parts[0];
+            Assert.Throws<TacticalObject.ObjectPlacingException>(() => part.Place(field.Ships[1].Parts[0].Position));
+            Assert.Same(part, part.Position.ContainmentObj);
+        }
+
+        [Fact]
         public void Ranks_BeatingTheTutorialComputerGivesAWinAndItsBonusAnchor()
         {
             Scenes.Load(Scenes.Single);

@@ -227,6 +227,7 @@ namespace Game.Tests
             Assert.Same(kept, RootTransform.Instance);
             Assert.Single(UnityEngine.Object.FindObjectsOfType<RootTransform>());
             Assert.Single(RootTransform.FindSceneComponentsOfType<AudioSource>());
+            Assert.Empty(RootTransform.FindSceneComponentsOfType<AudioSource>(false).Concat<UnityEngine.Object>(RootTransform.FindSceneObjectsOfType<AudioSource>(false)));
             Assert.Equal(new[] { hidden.transform }, RootTransform.GetRoots());
             Assert.Equal("[Singleton]ObjectPool", ObjectPool.Instance.name);
             Assert.Same(ObjectPool.Instance, UnityEngine.Object.FindObjectsOfType<ObjectPool>().Single());

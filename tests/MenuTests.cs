@@ -205,9 +205,9 @@ public class MenuTests : WorldTest
     public void BackKeyClosesTopPopupThenConfirmsThenQuits()
     {
         var (exit, gui) = (Add<ExitKeyQuit>(), Add<GuiExitKey>());
-        GameObject confirm = exit.ConfirmWindow = Add("Confirm"), shop = Add("Shop"), help = Add("Help", null, typeof(PopupHelper));
+        GameObject confirm = exit.ConfirmWindow = Add("Confirm"), shop = Add("Shop"), help = Add("Help", null, typeof(PopupHelper)), rules = Add("Rules");
         Add<Button>("ButtonClose", shop).onClick.AddListener(() => gui.Hide(0.1f));
-        foreach (var popup in new[] { confirm, shop, help }) popup.SetActive(false);
+        foreach (var popup in new[] { confirm, shop, help, rules }) popup.SetActive(false);
         Show();
         gui.Show(shop);
         help.SetActive(true);
@@ -216,6 +216,9 @@ public class MenuTests : WorldTest
         Press(KeyCode.Escape);
         Host.Run(0.2f);
         Assert.Equal((false, false), (shop.activeSelf, exit.IsShowingPopup));
+        gui.Show(rules);
+        Press(KeyCode.Escape);
+        Assert.Equal((false, false), (rules.activeSelf, exit.IsShowingPopup));
         Press(KeyCode.Escape);
         Assert.True(confirm.activeSelf);
         Press(KeyCode.Escape);
@@ -291,15 +294,18 @@ public class MenuTests : WorldTest
         var (button, timed, toggle, shown) = (Add<GuiGAv3ButtonLog>(), Add<GuiGAv3ButtonTimeLog>("", null, typeof(Button)), Add<GuiGAv3ToggleLog>(), Add<GuiGAv3LogEvent>());
         (button.Category, button.Action, button.Label, button.Value, timed.Category, timed.Action) = ("Menu", "Play", "Single", 1, "Menu", "Wait");
         (toggle.Category, toggle.ActionOnEnable, shown.Category, shown.Action, shown.LogOnEnable) = ("Settings", "SoundOn", "Menu", "Shown", true);
-        timed.TimeRanges.AddRange(new[] { 0f, 5f, 10f });
+        timed.TimeRanges.AddRange(new[] { 1f, 5f, 10f });
         Add<GuiGAv3LogScreen>().NameScreen = "MainMenu";
         Show();
         Host.Run(6f);
         foreach (var c in new Component[] { button, timed, toggle, toggle }) Click((IPointerClickHandler)c.GetComponent<Selectable>());
+        timed.gameObject.SetActive(false);
+        timed.gameObject.SetActive(true);
+        Click(timed.GetComponent<Button>());
         Assert.Equal(new[] { new object[] { "StartSession", Application.productName, Application.version, Application.bundleIdentifier },
             new object[] { "LogEvent", "Menu", "Shown", "", 0L }, new object[] { "LogScreen", "MainMenu" }, new object[] { "StartSession", null, null, null },
             new object[] { "LogEvent", "Menu", "Play", "Single", 1L }, new object[] { "LogEvent", "Menu", "Wait", "5", 0L },
-            new object[] { "LogEvent", "Settings", "SoundOn", "", 0L } }, GoogleAnalyticsHost.Hits);
+            new object[] { "LogEvent", "Settings", "SoundOn", "", 0L }, new object[] { "LogEvent", "Menu", "Wait", "1", 0L } }, GoogleAnalyticsHost.Hits);
     }
 
     [Fact]
@@ -347,6 +353,13 @@ public class MenuTests : WorldTest
         navigator.DontSkipButton = true;
         Press(KeyCode.Tab);
         Assert.Equal((form[3], 1), (events.currentSelectedGameObject, clicks));
+        navigator.DontSkipButton = false;
+        var below = Add("", null, typeof(InputField));
+        below.transform.localPosition = new Vector3(0, -400f);
+        events.SetSelectedGameObject(below, null);
+        Host.SetKey(KeyCode.LeftShift, true);
+        Press(KeyCode.Tab);
+        Assert.Same(form[2], events.currentSelectedGameObject);
     }
 
     [Fact]

@@ -79,7 +79,8 @@ public class NetworkTests : WorldTest
         gui.ShowWaitingRoomUI();
         gui.LeaveRoom();
         gui.CreateWithInvitationScreen();
-        Assert.Equal("created left created ", seen);
+        gui.Abort();
+        Assert.Equal("created left created left ", seen);
         Assert.Contains("Waiting room", PlayGamesHost.Shown);
     }
 
@@ -235,9 +236,11 @@ public class NetworkTests : WorldTest
     }
 
     [Fact]
-    public void PausingTheAppKillsPlayer1Fleet()
+    public void PausingTheAppKillsPlayer1FleetAndResumingDoesNot()
     {
         var battle = Battle();
+        Host.Pause(false);
+        Assert.Equal(10, battle.Player1.GetAlivedShips().Count);
         Host.Pause(true);
         Assert.Empty(battle.Player1.GetAlivedShips());
     }

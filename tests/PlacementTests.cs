@@ -214,6 +214,7 @@ namespace Game.Tests
             Assert.True(play.gameObject.activeSelf);
             Assert.Equal("4321", Counters());
             Assert.All(field.Cells.Cast<Cell2D>(), c => Assert.True(c.IsEmpty));
+            Assert.Equal(20, field.GetComponentsInChildren<ShipPart>(true).Length);
             Click(quick);
             var second = Saved(TypeOfOwnership.Player2);
             Assert.Equal(Expected(), Saved(TypeOfOwnership.Player1));

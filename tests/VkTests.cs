@@ -132,6 +132,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GuiVkTriesTheJoinsOnceWhenAGroupDoesNotTakeTheUser()
+        {
+            Build();
+            vk.LogInOut();
+            for (int i = 0; i < 20; i++) { VkStandIn.Groups.Remove(Altevel); Host.Step(); }
+            Assert.Single(VkStandIn.Requests, r => r.url == "groups.join?group_id=" + Altevel);
+        }
+
+        [Fact]
         public void LoginPopUpLogsInHidesAndJoinsGroups()
         {
             VkStandIn.Groups.Add(Altevel);

@@ -15,6 +15,7 @@ namespace Altevel
 	{
 		private List<Cell2D> recognizedShip = new List<Cell2D>();
 		private bool isAiming;
+		private Coroutine turnCoroutine;
 
 		public TypeOfAiState CurrentAiState;
 		public TypeOfDifficulty Difficulty = TypeOfDifficulty.Normal;
@@ -106,8 +107,11 @@ namespace Altevel
 		/// arrive together.
 		/// </summary>
 		private void Player_TurnBegin(PlayerComponent obj) {
-			StopCoroutine(MakeTurnDelayed());
-			StartCoroutine(MakeTurnDelayed());
+			if (turnCoroutine != null)
+			{
+				StopCoroutine(turnCoroutine);
+			}
+			turnCoroutine = StartCoroutine(MakeTurnDelayed());
 		}
 
 		#region Player Operation
@@ -125,8 +129,11 @@ namespace Altevel
 			{
 				CurrentAiState = TypeOfAiState.ShipRecognized;
 			}
-			StopCoroutine(MakeTurnDelayed());
-			StartCoroutine(MakeTurnDelayed());
+			if (turnCoroutine != null)
+			{
+				StopCoroutine(turnCoroutine);
+			}
+			turnCoroutine = StartCoroutine(MakeTurnDelayed());
 		}
 
 		/// <summary>

@@ -237,13 +237,10 @@ namespace Altevel {
         }
 
         /// <summary>
-        /// Half of the local Size is added without lossy scale, so this differs from GetCorners
-        /// under scaling.
+        /// Allocate places the transform at the cell centre, so this is the world-space position.
         /// </summary>
         public static Vector2 GetWorldSpaceCenterPosition(Cell2D cell) {
             Vector2 pos = GetWorldSpacePosition(cell);
-            pos.x += cell.Size.x * 0.5f;
-            pos.y += cell.Size.y * 0.5f;
             return pos;
         }
 

@@ -38,8 +38,11 @@ namespace Altevel
         private void OnEnable()
         {
             // Starts disabled so the button cannot be clicked before the first availability check
-            // runs.
-            button.interactable = false;
+            // runs; an unmanaged button keeps its state.
+            if (IsInteractionManaged)
+            {
+                button.interactable = false;
+            }
 
             // The handle is kept so OnDisable can stop the polling; a disabled object would stop
             // it anyway, but this clears the reference.

@@ -11,12 +11,9 @@ namespace Altevel
             Singleton<SBNetwork>.Instance.Automatch();
         }
 
-        /// <summary>
-        /// This does the same as Automatch.
-        /// </summary>
         public void Abort()
         {
-            Singleton<SBNetwork>.Instance.Automatch();
+            Singleton<SBNetwork>.Instance.Abort();
         }
 
         public void ShowWaitingRoomUI()

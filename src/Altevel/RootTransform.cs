@@ -9,18 +9,18 @@ namespace Altevel
     {
         /// <summary>
         /// Searches only under the singleton's transform, not the whole scene. Inactive children
-        /// are included.
+        /// are included unless includeInactive is false.
         /// </summary>
         public static T[] FindSceneComponentsOfType<T>(bool includeInactive = true) where T : Component
         {
-            var result = Instance.GetComponentsInChildren<T>(true);
+            var result = Instance.GetComponentsInChildren<T>(includeInactive);
 
             return result;
         }
 
         public static GameObject[] FindSceneObjectsOfType<T>(bool includeInactive = true) where T : Component
         {
-            var result = Instance.GetComponentsInChildren<T>(true).Select(x => x.gameObject).ToArray();
+            var result = Instance.GetComponentsInChildren<T>(includeInactive).Select(x => x.gameObject).ToArray();
 
             return result;
         }

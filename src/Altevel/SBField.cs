@@ -81,7 +81,7 @@ namespace Altevel
                 foreach (var ship in ships)
                 {
                     ship.Free();
-                    Destroy(ship);
+                    Destroy(ship.gameObject);
                 }
             }
 

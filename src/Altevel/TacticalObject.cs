@@ -35,16 +35,15 @@ namespace Altevel
         {
             OnPlacingBegin(cell);
 
+            // An occupied target throws before the old cell is freed, so the object keeps its cell.
+            if (!cell.IsEmpty && cell != this.Position)
+            {
+                throw new ObjectPlacingException();
+            }
+
             if (this.Position != null)
             {
                 this.Position.Free();
-            }
-
-            // An occupied target throws only after the old cell was freed, so the object is then
-            // left with its old Position but without its cell.
-            if (!cell.IsEmpty)
-            {
-                throw new ObjectPlacingException();
             }
 
             this.Position = cell;
