@@ -149,8 +149,11 @@ namespace Altevel
 
 		public void StartTurn()
 		{
-			StopCoroutine(MakeTurnDelayed());
-            StartCoroutine(MakeTurnDelayed());
+			if (turnCoroutine != null)
+			{
+				StopCoroutine(turnCoroutine);
+			}
+            turnCoroutine = StartCoroutine(MakeTurnDelayed());
         }
 
 		/// <summary>
