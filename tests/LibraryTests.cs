@@ -51,6 +51,10 @@ namespace Game.Tests
             Assert.Equal(11f, speed.Value);
             var range = new RangeI(30, 40) { Max = 5 };
             Assert.Equal((5, 1, -1), (range.Min, range.CompareTo(4), range.CompareTo(6)));
+            range.SetFrom(new RangeI(30, 40));
+            var copy = new RangeI(0, 10);
+            range.SetTo(copy);
+            Assert.Equal((30, 40), (copy.Min, copy.Max));
         }
 
         [Fact]
@@ -67,6 +71,18 @@ namespace Game.Tests
             hitted += late;
             hitted.Invoke(1);
             Assert.Equal(101, sum);
+            Action<int> boom = x => throw new TimeoutException();
+            hitted += boom;
+            Assert.Throws<TimeoutException>(() => hitted.Invoke(1));
+            hitted -= boom;
+            var ended = new UEvent();
+            Action fail = () => throw new TimeoutException();
+            ended.Add(fail);
+            Assert.Throws<TimeoutException>(ended.Invoke);
+            ended.Remove(fail);
+            ended.Add(ended.Clear);
+            ended.Invoke();
+            Assert.Equal((1, 1), (hitted.SubscribersCount, ended.SubscribersCount));
         }
 
         [Fact]
@@ -137,6 +153,9 @@ namespace Game.Tests
             Assert.True(new Vector2(1, 0).Rotate(Mathf.PI / 2) == new Vector2(0, 1));
             var look = Quat2D.Quaternion2DLookRotation(new Vector2(0, 1));
             Assert.True(Quat2D.GetUp(ref look) == new Vector2(-1, 0));
+            Assert.True(new Vector2(1, 0).Perpendicular() == new Vector2(0, 1));
+            var cycle = new Quaternion(0.5f, 0.5f, 0.5f, 0.5f).ToMatrix4X4();
+            Assert.Equal((1f, 1f, 1f, 0f), (cycle.m10, cycle.m21, cycle.m02, cycle.m01));
         }
 
         [Fact]
@@ -166,6 +185,14 @@ namespace Game.Tests
             Click(toggle);
             dropdown.value = 0;
             Assert.Equal((1, 3, 0), (heard, own, picked));
+            toggle.RemoveAllListeners();
+            dropdown.RemoveAllListeners();
+            toggle.AddListener(v => heard++);
+            dropdown.AddListener(v => picked = v);
+            toggle.isOn = false;
+            toggle.isOn = true;
+            dropdown.value = 1;
+            Assert.Equal((2, 3, 1), (heard, own, picked));
         }
 
         [Fact]

@@ -31,6 +31,7 @@ namespace TALVANIX
 			var codeSafeEvent = instance.GetOrAddComponent<ToggleCodeSafeEvent>();
 			codeSafeEvent.SafeEvent.RemoveAllListeners();
 			instance.onValueChanged.RemoveAllListeners();
+			instance.onValueChanged.AddListener(codeSafeEvent.CallSafeEvent);
 		}
 
 		/// <summary>
@@ -60,10 +61,12 @@ namespace TALVANIX
 		void Awake()
 		{
 			var toggle = GetComponent<Toggle>();
+			// RemoveAllListeners re-adds the relay, also before an inactive object's Awake.
+			toggle.onValueChanged.RemoveListener(CallSafeEvent);
 			toggle.onValueChanged.AddListener(CallSafeEvent);
 		}
 
-		void CallSafeEvent(bool value)
+		internal void CallSafeEvent(bool value)
 		{
 			// SafeEvent is raised only when the toggle turns on. Any event, on or off, resets
 			// Notify, so a silenced change mutes exactly one event.
@@ -96,6 +99,7 @@ namespace TALVANIX
 			var codeSafeEvent = instance.GetOrAddComponent<DropdownCodeSafeEvent>();
 			codeSafeEvent.SafeEvent.RemoveAllListeners();
 			instance.onValueChanged.RemoveAllListeners();
+			instance.onValueChanged.AddListener(codeSafeEvent.CallSafeEvent);
 		}
 
 		/// <summary>
@@ -124,10 +128,11 @@ namespace TALVANIX
 		void Awake()
 		{
 			var toggle = GetComponent<Dropdown>();
+			toggle.onValueChanged.RemoveListener(CallSafeEvent);
 			toggle.onValueChanged.AddListener(CallSafeEvent);
 		}
 
-		void CallSafeEvent(int value)
+		internal void CallSafeEvent(int value)
 		{
 			// Unlike the toggle relay, every index change is forwarded unless Notify was cleared.
 			if (Notify == false)

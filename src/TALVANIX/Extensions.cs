@@ -1055,17 +1055,17 @@ namespace TALVANIX
             return new Matrix4x4
             {
                 m00 = 1.0f - 2.0f * (q.y * q.y + q.z * q.z),
-                m01 = 2.0f * (q.x * q.y + q.w * q.z),
-                m02 = 2.0f * (q.x * q.z - q.w * q.y),
+                m01 = 2.0f * (q.x * q.y - q.w * q.z),
+                m02 = 2.0f * (q.x * q.z + q.w * q.y),
                 m03 = 0.0f,
 
-                m10 = 2.0f * (q.x * q.y - q.w * q.z),
+                m10 = 2.0f * (q.x * q.y + q.w * q.z),
                 m11 = 1.0f - 2.0f * (q.x * q.x + q.z * q.z),
-                m12 = 2.0f * (q.y * q.z + q.w * q.x),
+                m12 = 2.0f * (q.y * q.z - q.w * q.x),
                 m13 = 0.0f,
 
-                m20 = 2.0f * (q.x * q.z + q.w * q.y),
-                m21 = 2.0f * (q.y * q.z - q.w * q.x),
+                m20 = 2.0f * (q.x * q.z - q.w * q.y),
+                m21 = 2.0f * (q.y * q.z + q.w * q.x),
                 m22 = 1.0f - 2.0f * (q.x * q.x + q.y * q.y),
                 m23 = 0.0f,
 
@@ -1172,9 +1172,9 @@ namespace TALVANIX
         /// </summary>
         public static Vector2 Perpendicular(this Vector2 v, bool isCCW = true)
         {
-            // With isCCW true, (1,0) becomes (0,-1). With isCCW false, it becomes (0,1).
-            var x = isCCW ? v.y : -v.y;
-            var y = isCCW ? -v.x : v.x;
+            // With isCCW true, (1,0) becomes (0,1). With isCCW false, it becomes (0,-1).
+            var x = isCCW ? -v.y : v.y;
+            var y = isCCW ? v.x : -v.x;
             return new Vector2(x, y);
         }
 

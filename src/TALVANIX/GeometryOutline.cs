@@ -46,6 +46,10 @@ namespace TALVANIX
 			PointsCount = data.Length;
 			// ComputeBuffer needs a count above zero, so an empty path throws. The stride must
 			// match the shader's struct.
+			if (buffer != null)
+			{
+				buffer.Release();
+			}
 			buffer = new ComputeBuffer(data.Length, ComputeLine.GetSize());
 			buffer.SetData(data);
 			material.SetBuffer("buffer", buffer);
@@ -92,6 +96,7 @@ namespace TALVANIX
 			{
 				buffer.Release();
 			}
+			Destroy(material);
 		}
 	}
 }

@@ -113,22 +113,19 @@ namespace TALVANIX
         }
 
         /// <summary>
-        /// Min is copied before Max. Copying 30..40 onto 0..10 first clamps Min to 10, then sets
-        /// Max to 40, ending as 10..40.
+        /// Both borders are copied at once through Set, so copying 30..40 onto 0..10 ends as 30..40.
         /// </summary>
         public virtual void SetFrom(Range<T> other)
         {
-            Min = other.Min;
-            Max = other.Max;
+            Set(other.Min, other.Max);
         }
 
         /// <summary>
-        /// Same order as SetFrom, so the target can end with a different Min than this range has.
+        /// Same as SetFrom, the other way round.
         /// </summary>
         public virtual void SetTo(Range<T> other)
         {
-            other.Min = Min;
-            other.Max = Max;
+            other.Set(Min, Max);
         }
 
         /// <summary>

@@ -114,19 +114,19 @@ namespace TALVANIX
         {
             if (dictionary != null) return;
 
-            dictionary = new Dictionary<TKey, TValue>(keys.Count);
+            var built = new Dictionary<TKey, TValue>(keys.Count);
 
-            // The dictionary is already assigned when this throws, so later calls skip the build
-            // and see an empty map.
+            // The dictionary is assigned only once built, so after a throw later calls throw too.
             if (keys.Count != values.Count)
             {
                 throw new ArgumentOutOfRangeException("Keys and Values pairs must have the same size!");
             }
             for (var i = 0; i < keys.Count; i++)
             {
-                dictionary.Add(keys[i], values[i]);
+                built.Add(keys[i], values[i]);
             }
 
+            dictionary = built;
             values = null;
             keys = null;
         }
@@ -244,11 +244,12 @@ namespace TALVANIX
         private void CheckDictionary()
         {
             if (dictionary != null) return;
-            dictionary = new Dictionary<TKey, TValue>(pairs.Count);
+            var built = new Dictionary<TKey, TValue>(pairs.Count);
             foreach (var pair in pairs)
             {
-                dictionary.Add(pair.GetKey(), pair.GetValue());
+                built.Add(pair.GetKey(), pair.GetValue());
             }
+            dictionary = built;
             pairs = null;
         }
 

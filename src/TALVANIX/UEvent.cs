@@ -5,8 +5,7 @@ namespace TALVANIX
     public class UEvent : UEventBase<Action>
     {
         /// <summary>
-        /// If a listener throws, isInvoking stays true, and from then on Add and Remove are
-        /// ignored.
+        /// If a listener throws, isInvoking is still reset, so later Add and Remove calls work.
         /// </summary>
         public void Invoke()
         {
@@ -14,16 +13,21 @@ namespace TALVANIX
             // call is refused.
             isInvoking = true;
 
-            lock (SyncRoot)
+            try
             {
-                foreach (var listener in Listeners)
+                lock (SyncRoot)
                 {
-                    if (listener != null)
-                        listener();
+                    foreach (var listener in Listeners)
+                    {
+                        if (listener != null)
+                            listener();
+                    }
                 }
             }
-
-            isInvoking = false;
+            finally
+            {
+                isInvoking = false;
+            }
         }
     }
 
@@ -33,16 +37,21 @@ namespace TALVANIX
         {
             isInvoking = true;
 
-            lock (SyncRoot)
+            try
             {
-                foreach (var listener in Listeners)
+                lock (SyncRoot)
                 {
-                    if (listener != null)
-                        listener(arg);
+                    foreach (var listener in Listeners)
+                    {
+                        if (listener != null)
+                            listener(arg);
+                    }
                 }
             }
-
-            isInvoking = false;
+            finally
+            {
+                isInvoking = false;
+            }
         }
 
         /// <summary>
@@ -71,16 +80,21 @@ namespace TALVANIX
         {
             isInvoking = true;
 
-            lock (SyncRoot)
+            try
             {
-                foreach (var listener in Listeners)
+                lock (SyncRoot)
                 {
-                    if (listener != null)
-                        listener(arg0, arg1);
+                    foreach (var listener in Listeners)
+                    {
+                        if (listener != null)
+                            listener(arg0, arg1);
+                    }
                 }
             }
-
-            isInvoking = false;
+            finally
+            {
+                isInvoking = false;
+            }
         }
 
         public static UEvent<T0, T1> operator +(UEvent<T0, T1> left, Action<T0, T1> right)
@@ -105,16 +119,21 @@ namespace TALVANIX
         {
             isInvoking = true;
 
-            lock (SyncRoot)
+            try
             {
-                foreach (var listener in Listeners)
+                lock (SyncRoot)
                 {
-                    if (listener != null)
-                        listener(arg0, arg1, arg2);
+                    foreach (var listener in Listeners)
+                    {
+                        if (listener != null)
+                            listener(arg0, arg1, arg2);
+                    }
                 }
             }
-
-            isInvoking = false;
+            finally
+            {
+                isInvoking = false;
+            }
         }
 
         public static UEvent<T0, T1, T2> operator +(UEvent<T0, T1, T2> left, Action<T0, T1, T2> right)
@@ -139,16 +158,21 @@ namespace TALVANIX
         {
             isInvoking = true;
 
-            lock (SyncRoot)
+            try
             {
-                foreach (var listener in Listeners)
+                lock (SyncRoot)
                 {
-                    if (listener != null)
-                        listener(arg0, arg1, arg2, arg3);
+                    foreach (var listener in Listeners)
+                    {
+                        if (listener != null)
+                            listener(arg0, arg1, arg2, arg3);
+                    }
                 }
             }
-
-            isInvoking = false;
+            finally
+            {
+                isInvoking = false;
+            }
         }
 
         public static UEvent<T0, T1, T2, T3> operator +(UEvent<T0, T1, T2, T3> left, Action<T0, T1, T2, T3> right)

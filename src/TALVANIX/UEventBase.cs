@@ -49,10 +49,15 @@ namespace TALVANIX
         }
 
         /// <summary>
-        /// Unlike Add and Remove, Clear is not blocked during Invoke.
+        /// Like Add and Remove, Clear is refused during Invoke.
         /// </summary>
         public void Clear()
         {
+            if (isInvoking)
+            {
+                KLogger.Log("Clear listeners while Invoke Event");
+                return;
+            }
             lock (SyncRoot)
             {
                 Listeners.Clear();
