@@ -22,8 +22,7 @@ public class TutorialWin : MonoBehaviour {
         var isWin = EncryptedPrefs.GetBool("IsWinTutorialWasShown");
         Tutorial.SetActive(status);
         EncryptedPrefs.SetBool(isWin ? "IsSecondWinTutorialWasShown" : "IsWinTutorialWasShown", !status);
-        Txt.gameObject.GetOrAddComponent<LeanLocalizedText>();
-        var ltm = Txt.GetComponent<LeanLocalizedText>();
+        var ltm = Txt.gameObject.GetOrAddComponent<LeanLocalizedText>();
         // The assignment expression sets both PhraseName and Txt.text to the phrase key.
         // UpdateLocalization then replaces the text.
         Txt.text = isWin ? ltm.PhraseName = "TutorialSecondWin" : ltm.PhraseName = "TutorialFirstWin";

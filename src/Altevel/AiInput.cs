@@ -107,11 +107,7 @@ namespace Altevel
 		/// arrive together.
 		/// </summary>
 		private void Player_TurnBegin(PlayerComponent obj) {
-			if (turnCoroutine != null)
-			{
-				StopCoroutine(turnCoroutine);
-			}
-			turnCoroutine = StartCoroutine(MakeTurnDelayed());
+			StartTurn();
 		}
 
 		#region Player Operation
@@ -129,11 +125,7 @@ namespace Altevel
 			{
 				CurrentAiState = TypeOfAiState.ShipRecognized;
 			}
-			if (turnCoroutine != null)
-			{
-				StopCoroutine(turnCoroutine);
-			}
-			turnCoroutine = StartCoroutine(MakeTurnDelayed());
+			StartTurn();
 		}
 
 		/// <summary>
