@@ -7,8 +7,6 @@ public static class Color32Ext {
 	/// </summary>
 	public static bool IsSameColor(this Color32 l, ref Color32 r) 
 	{
-		bool res;
-		res = l.r == r.r && l.g == r.g && l.b == r.b && l.a == r.a;
-		return res;
+		return l.r == r.r && l.g == r.g && l.b == r.b && l.a == r.a;
 	}
 }
