@@ -8,9 +8,7 @@ public class GuiFakeAiRank : MonoBehaviour
     void Start()
     {
         // The integer Range picks rank values 1 to 4; 5 is excluded.
-        Rank testRank = (Rank)Random.Range(1, 5);
-
-        var rank = testRank;
+        var rank = (Rank)Random.Range(1, 5);
 
         // Stored as the enum name string.
         LevelDataTransferer.Push("OpponentRank", rank.ToString());
