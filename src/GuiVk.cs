@@ -54,7 +54,6 @@ public class GuiVk : MonoBehaviour
 	/// that does not take effect is not repeated.
 	/// </summary>
 	private bool isGroupsJoinNeeded = true;
-	private static Func<object, VKUser> vc;
 
 	public void Awake()
 	{
