@@ -234,8 +234,8 @@ public class GuiVk : MonoBehaviour
 		Dictionary<string, object> data = MiniJSON.Json.Deserialize(r.response) as Dictionary<string, object>;
 		// With extended=1 the response is an object whose items array holds up to 50 user records,
 		// because of count=50.
-		Dictionary<string, object> temp = (Dictionary<string, object>)data["response"];
-		List<object> items = (List<object>)temp["items"];
+		Dictionary<string, object> response = (Dictionary<string, object>)data["response"];
+		List<object> items = (List<object>)response["items"];
 		List<VKUser> vkdata =
 			items.Select(
 				     new Func<object, VKUser>(VKUser.Deserialize)).ToList();
