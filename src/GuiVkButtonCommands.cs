@@ -56,11 +56,11 @@ public class GuiVkButtonCommands : MonoBehaviour
 	public void JoinVkGroups()
 	{
 		// One request is sent per group, and each callback only logs its result.
-		foreach (int t in this.arrayOfGroups)
+		foreach (int groupId in this.arrayOfGroups)
 		{
 			VKRequest r = new VKRequest
 			              {
-			              	url = "groups.join?group_id=" + t,
+			              	url = "groups.join?group_id=" + groupId,
 			              	CallBackFunction = this.JoinVkGroupsCallBack
 			              };
 			VkApi.VkApiInstance.Call(r);
