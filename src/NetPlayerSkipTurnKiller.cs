@@ -24,9 +24,9 @@ public class NetPlayerSkipTurnKiller : MonoBehaviour
         }
     }
 
-    private void Instance_TimeElapsed(BattleController arg1, PlayerComponent arg2)
+    private void Instance_TimeElapsed(BattleController sender, PlayerComponent activePlayer)
     {
-        if (player != arg2)
+        if (player != activePlayer)
         {
             return;
         }
