@@ -470,10 +470,10 @@ namespace Altevel
             if (handler != null) handler(obj);
         }
 
-        protected virtual void OnPlayerShoot(BattleController arg1, PlayerComponent arg2, Cell2D arg3)
+        protected virtual void OnPlayerShoot(BattleController sender, PlayerComponent player, Cell2D cell)
         {
             var handler = PlayerShoot;
-            if (handler != null) handler(arg1, arg2, arg3);
+            if (handler != null) handler(sender, player, cell);
         }
 
         protected virtual void OnTimeElapsed(BattleController obj, PlayerComponent player)

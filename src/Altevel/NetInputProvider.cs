@@ -34,10 +34,10 @@ namespace Altevel{
             }
         }
 
-        void Player_ShootingBegin (PlayerComponent arg1, Cell2D arg2)
+        void Player_ShootingBegin (PlayerComponent sender, Cell2D cell)
         {
             // Sends the cell coordinates as two ints, read back as Params0 and Params1.
-            var message = new SBNetMessage<int, int>(TargetNetworkID, "NotifyShoot", arg2.X, arg2.Y);
+            var message = new SBNetMessage<int, int>(TargetNetworkID, "NotifyShoot", cell.X, cell.Y);
             Singleton<SBNetwork>.Instance.Send(message);
         }
 
