@@ -86,7 +86,7 @@ namespace Altevel
 		{
 			// The copy is deactivated immediately so it stays hidden and inactive while in the
 			// pool.
-			var go = Instantiate(original) as GameObject;
+			var go = Instantiate(original);
 			go.SetActive(false);
 
 			if (isPrewarmed)

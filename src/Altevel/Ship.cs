@@ -216,7 +216,7 @@ namespace Altevel
 
         public static Ship Instantiate(int decks)
         {
-            var ship = (Ship)Instantiate(GetOriginalShip(decks));
+            var ship = Instantiate(GetOriginalShip(decks));
             ship.name = ship.name.Replace("(Clone)", "_" + decks);
             ship.Hide();
             return ship;
