@@ -44,8 +44,7 @@ namespace Altevel {
 
         public bool IsEmpty {
             get {
-                bool isEmpty = ContainmentObj == null;
-                return isEmpty;
+                return ContainmentObj == null;
             }
         }
 

@@ -64,13 +64,11 @@ namespace Altevel
             // single app.
             if (preview.BundleId == Application.companyName)
             {
-                var companyName = Application.companyName;
-                AboutUs.OpenCompanyPage(companyName);
+                AboutUs.OpenCompanyPage(Application.companyName);
             }
             else
             {
-                var bundle = preview.BundleId;
-                AboutUs.OpenBundlePage(bundle);
+                AboutUs.OpenBundlePage(preview.BundleId);
             }
         }
     }
