@@ -236,9 +236,7 @@ public class GuiVk : MonoBehaviour
 		// because of count=50.
 		Dictionary<string, object> response = (Dictionary<string, object>)data["response"];
 		List<object> items = (List<object>)response["items"];
-		List<VKUser> vkdata =
-			items.Select(
-				     new Func<object, VKUser>(VKUser.Deserialize)).ToList();
+		List<VKUser> vkdata = items.Select(VKUser.Deserialize).ToList();
 		// Для каждого друга из списка создаём префаб, заполняем поля именем, фоткой и записываем id
 		foreach (VKUser u in vkdata)
 		{

@@ -51,8 +51,7 @@ namespace Altevel
             foreach (var shipData in data)
             {
                 var shipsLookingForDeck = GetNotPlacedShips(shipData.Decks);
-                // First() needs a using that supplies it; with no unplaced ship of that size left,
-                // this fails.
+                // With no unplaced ship of that size left, this fails.
                 var ship = shipsLookingForDeck.First();
                 this.PlaceOnField(ship, shipData.X, shipData.Y, shipData.IsHorizontal);
             }
