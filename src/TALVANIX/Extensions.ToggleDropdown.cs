@@ -127,9 +127,9 @@ namespace TALVANIX
 
 		void Awake()
 		{
-			var toggle = GetComponent<Dropdown>();
-			toggle.onValueChanged.RemoveListener(CallSafeEvent);
-			toggle.onValueChanged.AddListener(CallSafeEvent);
+			var dropdown = GetComponent<Dropdown>();
+			dropdown.onValueChanged.RemoveListener(CallSafeEvent);
+			dropdown.onValueChanged.AddListener(CallSafeEvent);
 		}
 
 		internal void CallSafeEvent(int value)
