@@ -89,8 +89,7 @@ namespace TALVANIX
         /// </summary>
         public Range<T> Clone()
         {
-            object MemberwiseClone = this.MemberwiseClone();
-            return (Range<T>)MemberwiseClone;
+            return (Range<T>)MemberwiseClone();
         }
 
         /// <summary>
