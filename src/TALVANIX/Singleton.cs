@@ -74,8 +74,8 @@ public static class SingletonUtils {
 
     public static bool IsExist<T>()
     {
-        var fullName = typeof(T);
-        var result = singletones.Contains(fullName);
+        var type = typeof(T);
+        var result = singletones.Contains(type);
         return result;
     }
 
