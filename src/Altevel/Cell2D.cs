@@ -239,8 +239,7 @@ namespace Altevel {
         /// Allocate places the transform at the cell centre, so this is the world-space position.
         /// </summary>
         public static Vector2 GetWorldSpaceCenterPosition(Cell2D cell) {
-            Vector2 pos = GetWorldSpacePosition(cell);
-            return pos;
+            return GetWorldSpacePosition(cell);
         }
 
         public static void GetCellSpacePosition(
